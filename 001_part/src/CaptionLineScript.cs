@@ -26,7 +26,7 @@ public class CaptionLineScript : GUIObject
 	/// Logo is centred on the screen using stoneOffset.x, not logoOffset.x; only logoOffset.y is
 	/// applied.
 	/// </summary>
-	public override void ShowLogo(bool value)
+	public virtual void ShowLogo(bool value)
 	{
 		logo.guiTexture.enabled = value;
 	}
@@ -35,7 +35,7 @@ public class CaptionLineScript : GUIObject
 	/// newWidth is a 0..1 screen fraction; out-of-range values are ignored and the layout stays
 	/// unchanged.
 	/// </summary>
-	public override void SetLineWidth (float newWidth)
+	public virtual void SetLineWidth (float newWidth)
 	{												
 		if(newWidth < 0 || newWidth > 1)
 			return;
@@ -43,7 +43,7 @@ public class CaptionLineScript : GUIObject
 		ResetObject();
 	}
 	// ResetObject
-	public override void ResetObject() 
+	public virtual void ResetObject() 
 	{
 		logo.guiTexture.pixelInset = new Rect (GetX(0.5f) - GetTrueX(0.262f)/2 + stoneOffset.x, guiRect.y + logoOffset.y, GetTrueX(0.262f), 
 		GetY (0.06f));
@@ -68,7 +68,7 @@ public class CaptionLineScript : GUIObject
 	/// <summary>
 	/// Other StoneColor values leave the current texture in place.
 	/// </summary>
-	public override void SetStoneColor (StoneColor stoneColor)
+	public virtual void SetStoneColor (StoneColor stoneColor)
 	{
 		switch(stoneColor)
 		{
@@ -86,12 +86,12 @@ public class CaptionLineScript : GUIObject
 						break;
 		} // switch
 	} // SetStoneColor
-	public override void SetStoneOffset(Vector2 value)
+	public virtual void SetStoneOffset(Vector2 value)
 	{
 		stoneOffset = value;
 		ResetObject();
 	}
-	public override void SetStoneSize (float stoneSize)
+	public virtual void SetStoneSize (float stoneSize)
 	{
 		stoneTexWidth = GetTrueX(0.223f) * stoneSize;
 		stoneTexHeight = GetY(0.14f) * stoneSize;

@@ -150,7 +150,7 @@ public class ChooseTeamInterfaceScript : GUIObject {
 	//###########################################################################
 	
 	//render function
-	public override void OnGUI() {
+	public virtual void OnGUI() {
 		if (!isActive || changing) return;
 		
 		Rect pos = new Rect();
@@ -182,7 +182,7 @@ public class ChooseTeamInterfaceScript : GUIObject {
 	}
 	
 	///Get country for next player (current + takeNextCountry)
-	public override TeamCountry GetCountryForPlayer(TeamCountry country, bool forFirst, bool next) {
+	public virtual TeamCountry GetCountryForPlayer(TeamCountry country, bool forFirst, bool next) {
 		TeamCountry nextCountry = new TeamCountry();
 		TeamCountry oponentCountry = new TeamCountry();
 		if (forFirst) {
@@ -200,7 +200,7 @@ public class ChooseTeamInterfaceScript : GUIObject {
 	}
 	
 	//update flag's coords
-	public override void UpdateFlags(bool forFirst) {
+	public virtual void UpdateFlags(bool forFirst) {
 
 		//for detect field
 		Rect[] targetCopyFlagRect = null;
@@ -232,7 +232,7 @@ public class ChooseTeamInterfaceScript : GUIObject {
 	}
 	
 	///Return new flag if opponentsFlag are last or first in array
-	public override void UpdateOpponentFlagList(bool forFirst) {
+	public virtual void UpdateOpponentFlagList(bool forFirst) {
 		
 		Texture2D[] targetCopyFlags = null;
 		TeamCountry[] targetCopyCountry = null;
@@ -276,7 +276,7 @@ public class ChooseTeamInterfaceScript : GUIObject {
 	}
 	
 	///Move flags by Swipe
-	public override void MoveFlags(float byX, bool forFirst) {
+	public virtual void MoveFlags(float byX, bool forFirst) {
 		if (byX == 0) return; //pixel-distance, must be float!
 		
 		//kostyl
@@ -467,7 +467,7 @@ public class ChooseTeamInterfaceScript : GUIObject {
 	}
 	
 	///Visible/disable opponent labels, models and arrows
-	public override void SetVisibleOponent(bool value) {
+	public virtual void SetVisibleOponent(bool value) {
 		//visible model
 		Component[] renderComponents = secondModelBody.GetComponentsInChildren(typeof(Transform), true); //true - for render inactive objects
 		foreach (Component c in renderComponents) c.gameObject.active = value;
@@ -580,7 +580,7 @@ public class ChooseTeamInterfaceScript : GUIObject {
 	}
 	
 	///Take next country, fromCountry - from, isNext - next or prev
-	public override TeamCountry TakeNextCountry(TeamCountry fromCountry, bool isNext) {
+	public virtual TeamCountry TakeNextCountry(TeamCountry fromCountry, bool isNext) {
 		TeamCountry country = new TeamCountry();
 
 		if (isNext)
@@ -592,7 +592,7 @@ public class ChooseTeamInterfaceScript : GUIObject {
 	}
 	
 	//move flags to center state
-	public override void MoveToCenter(bool forFirst, float alpha) {
+	public virtual void MoveToCenter(bool forFirst, float alpha) {
 		
 		//for detect field
 		Rect[] targetCopyFlagRect = null;
@@ -618,7 +618,7 @@ public class ChooseTeamInterfaceScript : GUIObject {
 	}
 	
 	//updating
-	public override void Update() {
+	public virtual void Update() {
 		if (!isActive) return;
 		
 		//moving flags
@@ -681,7 +681,7 @@ public class ChooseTeamInterfaceScript : GUIObject {
 	}  
 	
 	///Updateing models to current sex
-	public override void UpdateTeamSex(TeamSexType teamSex) {
+	public virtual void UpdateTeamSex(TeamSexType teamSex) {
 		if (!isActive) return;
 		//if men selected
 		if (teamSex == TeamSexType.Male) {
@@ -709,7 +709,7 @@ public class ChooseTeamInterfaceScript : GUIObject {
 	}
 	
 	///Return human grouth for country, using for setting scale in Set Country 
-	public override float GetCountryHumanGrowth(TeamCountry forCountry) {
+	public virtual float GetCountryHumanGrowth(TeamCountry forCountry) {
 		float growth = new float();
 		
 		TeamCountry country = forCountry;
@@ -743,7 +743,7 @@ public class ChooseTeamInterfaceScript : GUIObject {
 	}
 	
 	///Setting playerType model by country
-	public override void SetCountryForPlayer(TeamCountry country, bool forFirst) {
+	public virtual void SetCountryForPlayer(TeamCountry country, bool forFirst) {
 		//first and second model body
 		GameObject bodyMesh = null;
 		bool isMale = (Global.teamSexType == TeamSexType.Male); 
@@ -819,7 +819,7 @@ public class ChooseTeamInterfaceScript : GUIObject {
 	}
 	
 	///Create modeld for menSex or womenSex using male === true
-	public override void UpdateModels(GameObject modelBodyPrefab, bool forMen) {
+	public virtual void UpdateModels(GameObject modelBodyPrefab, bool forMen) {
 		if (!isActive) return;
 		DestroyModels();
 		
@@ -859,7 +859,7 @@ public class ChooseTeamInterfaceScript : GUIObject {
 	}
 	
 	///Destroy models
-	public override void DestroyModels() {
+	public virtual void DestroyModels() {
 		if (firstModelBody) {
 			// The clip time is read before the body is destroyed.
 			firstAnimationTime = firstModelBody.animation[animName].time;

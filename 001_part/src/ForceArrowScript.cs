@@ -35,8 +35,20 @@ public class ForceArrowScript : ForceArrowClassScript {     // ForceArrowScript
 		return new Color(1.0f, colorValue, 0); 
 	}
 	
-	public override float GetCurrentLength () {
+	public virtual float GetCurrentLength () {
 		return currentLength * platformMultiplier;
+	}
+	
+	/// <summary>
+	/// Sets the length within 0..maxLength and shows the arrow; the cap moves to the tip and takes the
+	/// colour of the last lit segment.
+	/// </summary>
+	public virtual void SetLength (float newLength) {
+		currentLength = Mathf.Clamp(newLength, 0, maxLength);
+		ShowArrow();
+		int tip = GetHighVisibleID();
+		segments[segmentCount-1].transform.localPosition = new Vector3(0, 0, segmentScale/2 + tip*(segmentScale*segmentSize));
+		(segments[segmentCount-1].GetComponent(typeof (Renderer)) as  Renderer).material.color = GetColor(tip);
 	}
 	
 	public override void Start () {

@@ -21,6 +21,41 @@ public class GFunc : MonoBehaviour {
 		}
 	}
 	
+	/// <summary>
+	/// Breaks the text into lines no wider than width, as FontManager measures them in this font, and
+	/// keeps the number of lines in rowCountInLastUseWrapWord. Words go whole onto a line; a word wider
+	/// than a line is broken between its characters.
+	/// </summary>
+	public static string WrapWord (string text, Font font, float width) {
+		FontManager fm = FontManager.GetInstance();
+		System.Text.StringBuilder result = new System.Text.StringBuilder();
+		int rows = 0;
+		foreach (string paragraph in text.Split('\n')) {
+			string line = string.Empty;
+			foreach (string word in paragraph.Split(' ')) {
+				string candidate = line.Length == 0 ? word : line + " " + word;
+				if (line.Length == 0 || fm.CalcTextSize(font, candidate).x <= width) {
+					line = candidate;
+				} else {
+					result.Append(line).Append('\n');
+					rows++;
+					line = word;
+				}
+				while (line.Length > 1 && fm.CalcTextSize(font, line).x > width) {
+					int fit = 1;
+					while (fit < line.Length - 1 && fm.CalcTextSize(font, line.Substring(0, fit + 1)).x <= width) fit++;
+					result.Append(line.Substring(0, fit)).Append('\n');
+					rows++;
+					line = line.Substring(fit);
+				}
+			}
+			result.Append(line).Append('\n');
+			rows++;
+		}
+		rowCountInLastUseWrapWord = rows;
+		return result.ToString(0, result.Length - 1);
+	}
+	
 	public static float LerpFloat (float valueA, float valueB, float alpha) {
 		// alpha is not clamped. Values outside 0..1 extrapolate, for example LerpFloat(0, 10, 1.5)
 		// = 15.

@@ -22,7 +22,7 @@ public class GUIScrollBarScript : GUIObject
 	/// <summary>
 	/// newValue is a 0..1 fill fraction; values outside are ignored.
 	/// </summary>
-	public override void SetSliderPosition(float newValue)
+	public virtual void SetSliderPosition(float newValue)
 	{
 		if(newValue < 0 || newValue > 1)
 			return;
@@ -75,16 +75,16 @@ public class GUIScrollBarScript : GUIObject
 	/// <summary>
 	/// Changing width or element sizes does not relayout; call SetSliderPosition afterwards.
 	/// </summary>
-	public override void SetScrollBarWidth (float value)
+	public virtual void SetScrollBarWidth (float value)
 	{
 		scrollBarWidth = GetTrueX(value);
 		guiRect.width = scrollBarWidth;
 	}
-	public override void SetElementWidth (float value)
+	public virtual void SetElementWidth (float value)
 	{
 		elementWidth = GetTrueX(value);		
 	}
-	public override void SetElementHeight (float value)
+	public virtual void SetElementHeight (float value)
 	{
 		elementHeight = GetY(value);
 		guiRect.height = GetY(value);

@@ -29,7 +29,7 @@ public class GUITextureObject : GUIObject
     /// <summary>
     /// Does nothing for a null texture, so the inset is only applied once a real texture arrives.
     /// </summary>
-    public override void SetGuiTexture(Texture2D newGuiTexture)
+    public virtual void SetGuiTexture(Texture2D newGuiTexture)
     {
         if (newGuiTexture)
         {

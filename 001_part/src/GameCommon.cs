@@ -24,6 +24,7 @@ public enum GamePhase
     MovedHog = 4, 
     MovedBackLine = 5, 
     PlayerWent = 6, 
+    ShotPhase = 7, 
 }
 
 /// <summary>

@@ -50,7 +50,7 @@ public class ConfirmBoxScript : GUIObject
     private bool    pressedOk;
     private bool    pressedCancel;
 
-    private ConfirmBoxCallBack   callBack;
+    private Action   callBack;
 
 	private float  showTime;
 
@@ -162,14 +162,12 @@ public class ConfirmBoxScript : GUIObject
         SetGUIVisible(false);
 	}	
     
-	public virtual void ShowBoxAtScreenCenter(object cBack, string messageText, int withArg)
+	public virtual void ShowBoxAtScreenCenter(Action cBack, string messageText, int withArg)
 	{
         okIsLast = false;
 		isShowing = true;
 		arg = withArg;
-        // A delegate of any other type becomes null through the as cast, so the box still closes
-        // but calls nothing.
-        callBack = cBack as ConfirmBoxCallBack;
+        callBack = cBack;
 		// Input is ignored for half a second, so the touch that opened the box cannot also press
 		// one of its buttons.
 		showTime = 0.5f;

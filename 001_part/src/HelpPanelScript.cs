@@ -101,7 +101,7 @@ public class HelpPanelScript  : GUIObject
 	/// Sets the height.
 	/// </summary>
 	/// <param name="value">Value.</param>
-	public override void SetHeight(float value)
+	public virtual void SetHeight(float value)
 	{
 		
 		// Negative heights are ignored and the previous height stays.
@@ -135,7 +135,7 @@ public class HelpPanelScript  : GUIObject
 	/// Sets the text.
 	/// </summary>
 	/// <param name="text">Text.</param>
-	public override void SetText(string text)
+	public virtual void SetText(string text)
 	{
 		
 		// The text is recentred on every call, so it follows the current panel height.
@@ -150,7 +150,7 @@ public class HelpPanelScript  : GUIObject
 	/// Показать панель.
 	/// </summary>
 	/// <param name="time">Время.</param>
-	public override void ShowPanel(float time)
+	public virtual void ShowPanel(float time)
 	{
 		
 		// Requests made while an animation is still running are dropped, not queued.
@@ -170,7 +170,7 @@ public class HelpPanelScript  : GUIObject
 	/// Скрыть панель.
 	/// </summary>
 	/// <param name="time">Время.</param>
-	public override void HidePanel(float time)
+	public virtual void HidePanel(float time)
 	{
 		
 		if (time >= 0 && action == PanelAction.None) {
@@ -189,7 +189,7 @@ public class HelpPanelScript  : GUIObject
 	/// Устанавливает текст подсказки для фазы обучения.
 	/// </summary>
 	/// <param name="helpPhase">Фаза обучения.</param>
-	public override void SetTextForHelpPhase(HelpPhase helpPhase)
+	public virtual void SetTextForHelpPhase(HelpPhase helpPhase)
 	{
 		
 		string textKey = string.Empty;
@@ -213,7 +213,7 @@ public class HelpPanelScript  : GUIObject
 	/// <summary>
 	/// Обновляет анимацию панели.
 	/// </summary>
-	public override void Update()
+	public virtual void Update()
 	{
 		
 		if (action != PanelAction.None) {

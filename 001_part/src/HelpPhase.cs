@@ -26,4 +26,5 @@ public enum HelpPhase
     Sweeping = 17, 
     ToOutA2 = 18, 
     End = 19, 
+    End2 = 20, 
 }

@@ -72,7 +72,7 @@ public partial class HelpSceneScript : GUIObject{
 	/// Press state is latched on the first frame any key or touch is down, so the back button and
 	/// the side arrows only fire when the release lands in the same area the press started in.
 	/// </summary>
-	public override void Update(){
+	public virtual void Update(){
 		if(Input.anyKey){
 			
 			if(!pressed2){
@@ -157,7 +157,7 @@ public partial class HelpSceneScript : GUIObject{
 		}
 	}
 	
-	public override void ApplyFontSize(bool big){
+	public virtual void ApplyFontSize(bool big){
 		if(big){
 			guiStyle.font = bigFont;
 		}else{
@@ -165,7 +165,7 @@ public partial class HelpSceneScript : GUIObject{
 		}
 	}
 	
-	public override void OnGUI(){
+	public virtual void OnGUI(){
 		// Nothing is drawn when no pages were parsed; the indexing below assumes at least one
 		// page.
 		if(pages.Count > 0){
@@ -310,7 +310,7 @@ public partial class HelpSceneScript : GUIObject{
 	/// Stores allText from startId up to but not including endId; endId must not be below startId
 	/// or the length passed to Substring is negative.
 	/// </summary>
-	public override  void AddPage(string allText,int startId,int endId){
+	public virtual  void AddPage(string allText,int startId,int endId){
 		pages.Add ((string)allText.Substring( startId,endId - startId));
 	}
 	

@@ -374,7 +374,7 @@ InterfaceMenuSettingScript
     /// Creates an index button and its centred label, and records both at slot currentButtonCount.
     /// Returns null without creating anything once totalButtonCount buttons exist.
     /// </summary>
-    public override GameObject
+    public virtual GameObject
     CreateButton(
         string objectName,
         string buttonText, Font textFont,
@@ -412,7 +412,7 @@ InterfaceMenuSettingScript
     /// Linear search by the button's index field rather than by slot. Returns null if no button has
     /// that index, and callers dereference the result directly.
     /// </summary>
-    public override GUIIndexButtonScript GetButtonScript(int buttonIndex)
+    public virtual GUIIndexButtonScript GetButtonScript(int buttonIndex)
     {
         for(int i=0;i<totalButtonCount;i++){
             if(buttons[i]){
@@ -429,7 +429,7 @@ InterfaceMenuSettingScript
     /// Resets every button highlight, then highlights the buttons matching the Global values. A
     /// value outside the listed cases leaves that row with nothing highlighted.
     /// </summary>
-    public override void ApplySetting()
+    public virtual void ApplySetting()
     {
         DeactivateButtons(0, totalButtonCount-1, -1);
         // Slot of the chosen colour's label. It stays 0 (red) when firstColor matches none of the
@@ -505,7 +505,7 @@ InterfaceMenuSettingScript
         sfxSBScript.SetSliderPosition(Global.sfxGain);
     }
     
-    public override GameObject GetButtonUnderMouse()
+    public virtual GameObject GetButtonUnderMouse()
     {
         for(int i=0; i<totalButtonCount; i++){
             if(buttons[i] && buttons[i].guiTexture.pixelInset.Contains(Input.mousePosition)){
@@ -519,13 +519,13 @@ InterfaceMenuSettingScript
     /// After a level load, input is ignored for 0.1 s. This keeps a press carried over from the
     /// previous scene from acting here.
     /// </summary>
-    public override void OnLevelWasLoaded()
+    public virtual void OnLevelWasLoaded()
     {
         sceneLoaded = true;
         waitTime = 0.1f;
     }
     
-    public override void Update()
+    public virtual void Update()
     {
         // waitTime starts at 0, so input is live immediately unless OnLevelWasLoaded has run.
         if(waitTime > 0)
@@ -608,7 +608,7 @@ InterfaceMenuSettingScript
     /// While the box shows, all child text is hidden except the back label and the "Sounds"
     /// caption, which are greyed. Matching is by TextMesh object name.
     /// </summary>
-    public override void onShowConfirmBox(bool isBoxShowed)
+    public virtual void onShowConfirmBox(bool isBoxShowed)
     {
         UnityScript.Lang.Array components =
             (UnityScript.Lang.Array)(System.Array)gameObject.GetComponentsInChildren(typeof(TextMesh));
@@ -628,7 +628,7 @@ InterfaceMenuSettingScript
     /// Indices 1-14 set one option and leave the rest of its row unhighlighted. The slot passed to
     /// DeactivateButtons is index-1.
     /// </summary>
-    public override void ApplyButtonPress(int buttonIndex)
+    public virtual void ApplyButtonPress(int buttonIndex)
     {
         if(buttonIndex >= 1 && buttonIndex <= 4){
             DeactivateButtons(0, 3, buttonIndex-1);
@@ -715,7 +715,7 @@ InterfaceMenuSettingScript
     /// ApplySetting repaints the highlights from the unchanged Global values, undoing the hover
     /// highlight.
     /// </summary>
-    public override void GetAnswer()
+    public virtual void GetAnswer()
     {
         onShowConfirmBox(false);
         if(confirmBox.okIsLast){
@@ -730,7 +730,7 @@ InterfaceMenuSettingScript
     /// Clears highlights for array slots low..high inclusive, except the slot `without`. Pass -1 to
     /// clear all of them. Empty slots are skipped.
     /// </summary>
-    public override void DeactivateButtons(int low, int high, int without)
+    public virtual void DeactivateButtons(int low, int high, int without)
     {
         for(int i=low; i<=high; i++){
             if(i == without)

@@ -165,7 +165,7 @@ public class InterfacePlayerInfo : GUIObject
 	/// </summary>
 	/// <param name="score">Счёт.</param>
 	/// <param name="forFirst">Если установлено в <c>true</c> для первого.</param>
-	public override void SetScore(int score, bool forFirst)
+	public virtual void SetScore(int score, bool forFirst)
 	{
 		
 		Rect backRect = new Rect();
@@ -203,7 +203,7 @@ public class InterfacePlayerInfo : GUIObject
 	/// Устанавливает конец.
 	/// </summary>
 	/// <param name="end">Конец.</param>
-	public override void SetEnd(int end)
+	public virtual void SetEnd(int end)
 	{
 		
 		// Ends of zero or less keep the previous text, but the text is still repositioned.
@@ -231,7 +231,7 @@ public class InterfacePlayerInfo : GUIObject
 	/// хода.
 	/// </summary>
 	/// <param name="forFirst">Если установлено в <c>true</c> для первого.</param>
-	public override void SetTurnLabel(bool forFirst)
+	public virtual void SetTurnLabel(bool forFirst)
 	{
 		
 		// Moves only the marker's y coordinate. 0.67 of the strip height lines up with the first
@@ -383,7 +383,7 @@ public class InterfacePlayerInfo : GUIObject
 	/// </summary>
 	/// <param name="forFirst">Если установлено в <c>true</c>, для первого игрока.</param>
 	/// <param name="stoneId">Номер камня.</param>
-	public override void ActivateStone(bool forFirst, int stoneId)
+	public virtual void ActivateStone(bool forFirst, int stoneId)
 	{
 		
 		// stoneId is 1-based, from 1 to playerStoneCount; anything else is ignored.
@@ -415,7 +415,7 @@ public class InterfacePlayerInfo : GUIObject
 	/// </summary>
 	/// <param name="count">Количество.</param>
 	/// <param name="forFirst">Если установлено в <c>true</c> для первого игрока.</param>
-	public override void ShowStones(int count, bool forFirst)
+	public virtual void ShowStones(int count, bool forFirst)
 	{
 		
 		// While the strip is hidden the call is ignored and the stored count is not updated.
@@ -468,7 +468,7 @@ public class InterfacePlayerInfo : GUIObject
 	/// </summary>
 	/// <param name="color">Цвет камня.</param>
 	/// <param name="forFirst">Если установлено в <c>true</c> для первого игрока.</param>
-	public override void SetStoneColor(StoneColor color, bool forFirst)
+	public virtual void SetStoneColor(StoneColor color, bool forFirst)
 	{
 		
 		if (color == StoneColor.None) return;
@@ -515,7 +515,7 @@ public class InterfacePlayerInfo : GUIObject
 	/// </summary>
 	/// <returns>Камень</returns>
 	/// <param name="objectName">Имя объекта.</param>
-	public override GameObject CreateStone(string objectName)
+	public virtual GameObject CreateStone(string objectName)
 	{
 		
 		GameObject newObject = new GameObject();
@@ -539,7 +539,7 @@ public class InterfacePlayerInfo : GUIObject
 	/// </summary>
 	/// <param name="flagTexture">Текстура флага.</param>
 	/// <param name="forFirst">Если установлено в <c>true</c> для первого игрока.</param>
-	public override void SetFlag(Texture2D flagTexture, bool forFirst)
+	public virtual void SetFlag(Texture2D flagTexture, bool forFirst)
 	{
 		
 		if (forFirst) firstPlayerLogo.guiTexture.texture = flagTexture;

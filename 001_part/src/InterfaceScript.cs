@@ -214,12 +214,12 @@ public class InterfaceScript : GUIObject{
 			(buttonsText[i] as GameObject).renderer.material.color = Color.white;
 		}
 		
-		PluginMessageReciever.showBanner(PluginMessageReciever.AdsMode.SmartBanner, 
-				PluginMessageReciever.BannerPosition.Top);
+		PluginMessageReciever.showBanner(0, 
+				PluginMessageReciever.BannerPosition.top);
 		
 	}
 	
-	public override void RemoveButtons(){
+	public virtual void RemoveButtons(){
 		int i = 0;
 		for(i = 0; i < buttons.length; i++){		
 			Destroy((buttons[i] as GameObject));			
@@ -237,7 +237,7 @@ public class InterfaceScript : GUIObject{
 	/// buttonCount both names the object and sets the row position, so each added button stacks one
 	/// row of height plus spacing lower.
 	/// </summary>
-	public override void AddButton(string buttonText,int taskIndex){
+	public virtual void AddButton(string buttonText,int taskIndex){
 		buttonCount++;
 		var res = CreateObjectWithGUITexture("Button"+buttonCount,buttonTex,0.2f);
 		var ag = res.AddComponent(typeof(GUIIndexButtonScript)) as GUIIndexButtonScript;
@@ -253,7 +253,7 @@ public class InterfaceScript : GUIObject{
 	}
 	
 	
-	public override void Update(){	
+	public virtual void Update(){	
 		
 		// Input is ignored while the confirm box is up or until the logo screen enables the menu.
 		if(confirmBox && confirmBox.isShowing || !enable) return;
@@ -351,7 +351,7 @@ public class InterfaceScript : GUIObject{
 	/// Callback for the new-game confirm box: restores the text colours dimmed in UpdateButtonPress
 	/// and starts a new game only when OK was chosen.
 	/// </summary>
-	public override void GetAnswer(){		
+	public virtual void GetAnswer(){		
 			
 		(buttonsText[0] as GameObject).renderer.material.color = Color.white;
 		(buttonsText[1] as  GameObject).renderer.enabled = true;
@@ -372,7 +372,7 @@ public class InterfaceScript : GUIObject{
 		}		
 	}
 	
-	public override void UpdateButtonPress(int taskIndex){
+	public virtual void UpdateButtonPress(int taskIndex){
 		 
 		switch(taskIndex){
 			case 1:

@@ -96,7 +96,7 @@ public class InterfaceStatisticMenu : GUIObject
 	/// <summary>
 	/// Обновляет интерфейс.
 	/// </summary>
-	public override void Update()
+	public virtual void Update()
 	{
 		
 		// Any key closes the table, but only once it is shown and not moving, so a press during
@@ -145,7 +145,7 @@ public class InterfaceStatisticMenu : GUIObject
 	/// </summary>
 	/// <returns>Клетка.</returns>
 	/// <param name="objectName">Имя объекта.</param>
-	public override GameObject CreateCell(string objectName)
+	public virtual GameObject CreateCell(string objectName)
 	{
 		
 		GameObject newObject = new GameObject();
@@ -172,7 +172,7 @@ public class InterfaceStatisticMenu : GUIObject
 	/// </summary>
 	/// <returns>Текст для клеток.</returns>
 	/// <param name="objectName">Имя объекта.</param>
-	public override GameObject CreateCellText(string objectName)
+	public virtual GameObject CreateCellText(string objectName)
 	{
 		
 		GameObject newObject = new GameObject();
@@ -199,7 +199,7 @@ public class InterfaceStatisticMenu : GUIObject
 	/// <param name="score">Счёт.</param>
 	/// <param name="end">Номер конца.</param>
 	/// <param name="forFirst">Если установлено в <c>true</c> для первого игрока.</param>
-	public override void SetScore(int score, int end, bool forFirst)
+	public virtual void SetScore(int score, int end, bool forFirst)
 	{
 		
 		// если счёт отрицательный или конец вне диапазона, то выходим
@@ -236,7 +236,7 @@ public class InterfaceStatisticMenu : GUIObject
 	/// <summary>
 	/// Очистить панель.
 	/// </summary>
-	public override void	 ClearPanel()
+	public virtual void	 ClearPanel()
 	{
 		
 		// Clears every GUIText under this object, including any outside the cells.
@@ -257,7 +257,7 @@ public class InterfaceStatisticMenu : GUIObject
 	/// хода.
 	/// </summary>
 	/// <param name="forFirst">Если установлено в <c>true</c> для первого.</param>
-	public override void SetTurnLabel(bool forFirst)
+	public virtual void SetTurnLabel(bool forFirst)
 	{
 		
 		if (forFirst) {
@@ -285,7 +285,7 @@ public class InterfaceStatisticMenu : GUIObject
 	/// </summary>
 	/// <param name="count">Количество клеток.</param>
 	/// <param name="forFirst">Если установлено в <c>true</c> для первого игрока.</param>
-	public override void ShowCell(int count, bool forFirst)
+	public virtual void ShowCell(int count, bool forFirst)
 	{
 		
 		int targetCount = cellCount / 2;
@@ -485,7 +485,7 @@ public class InterfaceStatisticMenu : GUIObject
 	/// </summary>
 	/// <param name="flagTexture">Текстура флага.</param>
 	/// <param name="forFirst">Если установлено в <c>true</c> для первого игрока.</param>
-	public override void SetFlag(Texture2D flagTexture, bool forFirst)
+	public virtual void SetFlag(Texture2D flagTexture, bool forFirst)
 	{
 		
 		if (forFirst) firstPlayerLogo.guiTexture.texture = flagTexture;

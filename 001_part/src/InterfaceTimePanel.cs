@@ -35,11 +35,11 @@ public class InterfaceTimePanel : GUIObject {
 		textStyle.normal.textColor = Color.white;
 	}
 
-	public override void ClearText () {
+	public virtual void ClearText () {
 		text = string.Empty;
 	}
 	
-    public override void OnGUI()
+    public virtual void OnGUI()
     {
 		if (!isVisible) {
 			return;
@@ -76,7 +76,7 @@ public class InterfaceTimePanel : GUIObject {
 		GUI.Label(textRect, text, textStyle);
     }
 	
-	public override void SetTime (float value)
+	public virtual void SetTime (float value)
 	{
 		// Full time gives 0 degrees, zero time gives 360; with maxTime 30, value 15 gives 180.
 		currentAng = 360f * (1f - value/maxTime);

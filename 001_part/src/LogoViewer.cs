@@ -69,7 +69,7 @@ public class LogoViewer : GUIObject{
 		
 	}	
 
-	public override void Update(){
+	public virtual void Update(){
 		
 		
 		if(!Global.showedLogo){

@@ -7,20 +7,20 @@ public class MainCameraScript : ScriptingCamera  {
 	public GameObject particle1;
 	public GameObject particle2;
 	
-	public override void Start()
+	public virtual void Start()
 	{
 		// Particles start hidden until ShowParticle.
 		particle1.active = false;
 		particle2.active = false;
 	}
 	
-	public override void ShowParticle(){
+	public virtual void ShowParticle(){
 		
 		particle1.active = true;
 		particle2.active = true;
 	}
 	
-	public override void HideParticle(){
+	public virtual void HideParticle(){
 		
 		particle1.active = false;
 		particle2.active = false;

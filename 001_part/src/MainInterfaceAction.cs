@@ -8,4 +8,5 @@ public enum MainInterfaceAction
 {
 	ShowMessage = 0,
 	ShowStatistic = 1,
+	None = 2,
 }

@@ -65,7 +65,7 @@ public class MessageBoxScript : GUIObject {
 		stopAnimation = false;
 	}
 	
-	public override void ResetBoxSize () {
+	public virtual void ResetBoxSize () {
 		Vector2 midPos = new Vector2(GetX(0.5f) - guiRect.width/2f, guiRect.y - guiRect.height - elementHeight + captionYOffset);
 		
 		Vector2 stonePos = new Vector2(0f, 0.7f);
@@ -88,7 +88,7 @@ public class MessageBoxScript : GUIObject {
 	/// Alpha 0 collapses the box to its top strip and 1 opens it to the full text height; values
 	/// outside 0..1 are ignored.
 	/// </summary>
-	public override void ShowElementsByField (float alpha) {
+	public virtual void ShowElementsByField (float alpha) {
 		if (alpha < 0 || alpha > 1) {
 			return;
 		}
@@ -102,19 +102,19 @@ public class MessageBoxScript : GUIObject {
 		downElement.guiTexture.pixelInset = new Rect(offsetTextPos.x, topY - height - elementHeight*alpha, elementWidth, elementHeight);
 	}
 	
-	public override void AddMessage (string messageText) {
+	public virtual void AddMessage (string messageText) {
 		messages.Add(messageText);
 	}
 	
-	public override void ShowNextMessage () {
+	public virtual void ShowNextMessage () {
 		shouldShow = true;
 	}
 	
-	public override void ResumeAnimation () {
+	public virtual void ResumeAnimation () {
 		stopAnimation = false;
 	}
 	
-	public override void StopAnimation () {
+	public virtual void StopAnimation () {
 		stopAnimation = true;
 	}
 	
@@ -154,7 +154,7 @@ public class MessageBoxScript : GUIObject {
 		}
 	}
 	
-	public override string GetFirstString () {
+	public virtual string GetFirstString () {
 		// Needs at least one queued message. Also sets totalLineHeight from the wrapped row count,
 		// so call it before ResetBoxSize.
 		string formattedText = GFunc.WrapWord(messages[0] as string, textFont, elementWidth/0.585f - messageTextBorder*2);
@@ -162,7 +162,7 @@ public class MessageBoxScript : GUIObject {
 		return formattedText;
 	}
 	
-	public override void Update () {
+	public virtual void Update () {
 		if (stopAnimation) {
 			return;
 		}

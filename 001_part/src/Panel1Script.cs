@@ -100,7 +100,7 @@ public class Panel1Script : GUIObject {
 		SetMarkerForPlayer(true);
 	}
 	
-	public override void SetMarkerForPlayer (bool forFirst)
+	public virtual void SetMarkerForPlayer (bool forFirst)
 	{
 		firstIsActive = forFirst;
 		if (forFirst) {
@@ -124,7 +124,7 @@ public class Panel1Script : GUIObject {
 		OnChangePlayerType();
 	}
 	
-	public override void OnChangePlayerType () {
+	public virtual void OnChangePlayerType () {
 		Texture2D activeType = null;
 		Texture2D notActiveType = null;
 		// In single or tournament play the second player is the computer.

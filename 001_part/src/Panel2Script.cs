@@ -58,7 +58,7 @@ public class Panel2Script : GUIObject {
 		rightButtonText.transform.position = TextCamera.getWorldVector3(GetX(0.5f) + guiRect.width/2, guiRect.y + guiRect.height/2);		
 	}
 	
-	public override void Update () {
+	public virtual void Update () {
 		// Checked on every frame while a key is held; pressing the button already selected does
 		// nothing.
 		if (Input.anyKey) {

@@ -59,7 +59,7 @@ public class Panel4Script : GUIObject {
 		UpdateButtons(0);
 	}
 	
-	public override void UpdateButtons (int bId)
+	public virtual void UpdateButtons (int bId)
 	{
 		buttonId = bId;
 		// Opponent shown by default; only tournament hides it.
@@ -84,7 +84,7 @@ public class Panel4Script : GUIObject {
 		panel1Script.OnChangePlayerType();
 	}
 	
-	public override void Update () {
+	public virtual void Update () {
 		if (Input.anyKey) {
 			// Act once per press; pressed clears only when every key is released.
 			if (!pressed) {

@@ -5,7 +5,7 @@ using UnityEngine;
     public SecondCamScript(){
 	}
 
-			public override void Start(){
+			public virtual void Start(){
 					followSpeed = 5f;
 				}
 

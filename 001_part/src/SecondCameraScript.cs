@@ -20,7 +20,7 @@ public class SecondCameraScript : GUIObject  {
 	/// Class Methods //////
 	////////////////////////
 	
-	public override void ChangeView ()
+	public virtual void ChangeView ()
     {
 		// Toggles between the locked game-zone view and the current game phase view.
 		showGameZone = !showGameZone;
@@ -41,13 +41,13 @@ public class SecondCameraScript : GUIObject  {
 		}
 	}
 	
-	public override void ResetCamera ()
+	public virtual void ResetCamera ()
     {
 		showGameZone = false;
 		showBigRect = false;
 	}
 	
-	public override void ChangeSize ()
+	public virtual void ChangeSize ()
     {
 		// The close button is shown only in the large view, because a tap on it is only checked
 		// while showBigRect is set.
@@ -88,7 +88,7 @@ public class SecondCameraScript : GUIObject  {
 		SetGUIVisible(false);
     }
 	
-	public override void SetViewPortRect(Rect newRect)
+	public virtual void SetViewPortRect(Rect newRect)
     {
 		// The camera rect is inset by this amount on each side so the frame texture stays visible
 		// around the picture. The large view uses a wider border.
@@ -113,7 +113,7 @@ public class SecondCameraScript : GUIObject  {
    	private float pressTime;
 	private Vector3 lastTouch;
 	private bool pressed;
-    public override void Update()
+    public virtual void Update()
     {
 
 		// if game zone showing and game phase changing - return camera from game zone

@@ -136,7 +136,7 @@ public class StatisticsSceneScript : GUIObject
         statistic.LoadStatistics();
     }
 
-    public override void Update() 
+    public virtual void Update() 
     {
         if (Input.anyKey)
         {
@@ -330,7 +330,7 @@ public class StatisticsSceneScript : GUIObject
             RenderLabel(new Vector2(pos.x + GetTrueX(0.68f), pos.y + GetY(0.094f)), stat.finishTime.ToString("HH:mm"));
     }
     
-    public override void OnGUI() 
+    public virtual void OnGUI() 
 	{
         if (statistic.statCount > 0)
         {

@@ -79,13 +79,13 @@ public class StoneInfoMessageScript : GUIObject {
 		 messageText.renderer.enabled = false;
 	}
     
-	public override string MeterToFoot(float metr)
+	public virtual string MeterToFoot(float metr)
     {
 		// One foot is 0.3048 m, so 1.2192 m shows as "4.00".
 		return (metr / 0.3048f).ToString("f2");
 	}
 
-    public override void ShowStoneDistanceToCenter(GameObject stone, Vector3 houseCenter)
+    public virtual void ShowStoneDistanceToCenter(GameObject stone, Vector3 houseCenter)
     {
         // Restores any previously selected stone before storing the new one's scale and position,
         // so the pulse below never leaves a stone enlarged.
@@ -113,7 +113,7 @@ public class StoneInfoMessageScript : GUIObject {
 		isShowing = true;
 	}
 	
-    public override void ResetSelectStone()
+    public virtual void ResetSelectStone()
     {
 		if (selectStone)
         {
@@ -125,7 +125,7 @@ public class StoneInfoMessageScript : GUIObject {
 		}
 	}
 	
-	public override void HideBox()
+	public virtual void HideBox()
     {
 		ResetSelectStone();
 		selectStone = null;
@@ -134,7 +134,7 @@ public class StoneInfoMessageScript : GUIObject {
         SetGUIVisible(false);
 	}
 	
-	public override void ApplyRect()
+	public virtual void ApplyRect()
     {
 		panelScript.guiRect = this.guiRect;
 		panelScript.ResetObject();		
@@ -154,7 +154,7 @@ public class StoneInfoMessageScript : GUIObject {
 		return false;
 	}
 
-	public override void Update()
+	public virtual void Update()
     {
 		if (!isShowing)
 			return;

@@ -18,6 +18,7 @@ public enum TeamCountry
 	Switzerland = 9, 
 	UK = 10, 
 	USA = 11, 
+	None = 12, 
 }
 
 [System.Serializable]

@@ -110,7 +110,7 @@ public class TournamentLayerScript : GUIObject
 	/// Fixed screen slots for bracket pair ids 1 to 14; any other id yields a rect at the origin
 	/// with the normal size.
 	/// </summary>
-	public override Rect GetRectByPairId(int pairId)
+	public virtual Rect GetRectByPairId(int pairId)
 	{
 		var tempPosition = new Vector2();
 		switch(pairId)
@@ -192,7 +192,7 @@ public class TournamentLayerScript : GUIObject
 	// firstCountry - country of team 
 	// secondCountry - country of opponent team 
 	// if firstIsWinner - only firstCountry wining 
-	public override void SetPlayerCountries(TeamCountry firstCountry, TeamCountry secondCountry, bool firstIsWinner)
+	public virtual void SetPlayerCountries(TeamCountry firstCountry, TeamCountry secondCountry, bool firstIsWinner)
 	{
 		var name = this.sceneManager.GetCountryName(firstCountry);
 		// After a win only the first team is shown, with the winner label, instead of "A vs B".
@@ -201,7 +201,7 @@ public class TournamentLayerScript : GUIObject
 		(gameTitle.GetComponent(typeof(TextMesh)) as TextMesh).text = name;
 	}
 	
-	public override void OnGUI () 
+	public virtual void OnGUI () 
 	{	
 		if(this.isVisible)
 		{
@@ -369,7 +369,7 @@ public class TournamentLayerScript : GUIObject
 		}
 	}
 	
-	public override Color getRealColor(StoneColor color)
+	public virtual Color getRealColor(StoneColor color)
 	{
 		Debug.Log(color.ToString());
 		switch(color)
@@ -383,13 +383,13 @@ public class TournamentLayerScript : GUIObject
 		return Color.white;
 	}
 	
-	public override void SetTournamentManager(TournamentManager manager)
+	public virtual void SetTournamentManager(TournamentManager manager)
 	{
 		this.tournamentManager = manager;
 		manager.tournamentLayer = this;
 	}
 	
-	public override void Update()
+	public virtual void Update()
 	{
 		if(!this.isVisible) return;
 		// Input is ignored while the play button is hidden.
