@@ -15,6 +15,7 @@ namespace UnityEngine
 		public static TextWriter Out = Console.Out;
 		public static bool QuitRequested;
 		public static string LoadedScene = "";
+		public static int Exceptions;
 
 		static readonly List<string> sceneNames = new List<string>();
 		static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
@@ -30,6 +31,15 @@ namespace UnityEngine
 		internal static float time;
 		internal static float deltaTime = 1f / 30f;
 
+		// The host's settings and input: the folder of Resources, an asset that Resources.Load hands out
+		// (a prefab), the random seed, and each frame's touch, key and tilt.
+		public static string ResourcesRoot { get { return Resources.root; } set { Resources.root = value; } }
+		public static void RegisterAsset(string path, Object asset) { Resources.Register(path, asset); }
+		public static void Seed(int seed) { Random.Seed(seed); }
+		public static void Touch(bool touching, float x, float y) { Input.Set(touching, x, y); }
+		public static void PressKey(KeyCode key) { Input.PressKey(key); }
+		public static void Tilt(Vector3 acceleration) { Input.acceleration = acceleration; }
+
 		public static void RegisterScene(string name, Action builder) { sceneNames.Add(name); builders[name] = builder; }
 
 		public static void Print(string line) { Out.WriteLine(line); Out.Flush(); }
@@ -39,7 +49,7 @@ namespace UnityEngine
 		{
 			objects.Clear(); byOrder.Clear(); behaviours.Clear(); destroyQueue.Clear();
 			sceneNames.Clear(); builders.Clear();
-			pendingLevel = null; LoadedScene = ""; QuitRequested = false;
+			pendingLevel = null; LoadedScene = ""; QuitRequested = false; Exceptions = 0;
 			time = 0; fixedAccumulator = 0; building = false;
 			Input.Reset(); GUI.Reset(); Physics.Reset(); Resources.Reset();
 		}
@@ -122,13 +132,15 @@ namespace UnityEngine
 				methods[key] = m;
 			}
 			if (m == null) return;
+			// As in the player, an exception ends only this call: it is printed and the frame goes on.
 			try
 			{
 				m.Invoke(mb, m.GetParameters().Length == 0 ? null : new object[] { arg });
 			}
 			catch (TargetInvocationException e)
 			{
-				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+				Exceptions++;
+				Print("exception: " + t.Name + "." + name + ": " + e.InnerException);
 			}
 		}
 

@@ -59,14 +59,13 @@ namespace UnityEngine
 
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 
-		// The host's input for the next frame: a touch at (x, y) or none.
-		public static void Set(bool touching, float x, float y)
+		internal static void Set(bool touching, float x, float y)
 		{
 			anyKey = touching;
 			touchCount = touching ? 1 : 0;
 			mousePosition = new Vector3(x, y, 0);
 		}
-		public static void PressKey(KeyCode key) { down.Add(key); }
+		internal static void PressKey(KeyCode key) { down.Add(key); }
 		internal static void EndFrame() { down.Clear(); }
 		internal static void Reset() { anyKey = false; touchCount = 0; mousePosition = Vector3.zero; acceleration = new Vector3(0, -1, 0); down.Clear(); }
 	}
@@ -75,11 +74,11 @@ namespace UnityEngine
 	// as Font. A missing file gives null, as in Unity. Assets registered by the host (prefabs) come first.
 	public static class Resources
 	{
-		public static string root = "Resources";
+		internal static string root = "Resources";
 		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 		static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
 
-		public static void Register(string path, Object asset) { registered[path] = asset; }
+		internal static void Register(string path, Object asset) { registered[path] = asset; }
 		internal static void Reset() { cache.Clear(); registered.Clear(); }
 
 		public static Object Load(string path, Type type)

@@ -1,0 +1,86 @@
+// Test helper: a fresh run of the game in this process, driven by the host's own commands.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using CurlingHost;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace CurlingTests
+{
+	public class Game : IDisposable
+	{
+		public readonly string DataDir;
+		readonly StringWriter output = new StringWriter();
+		public Session Session;
+
+		public Game(string language = "English", string platform = "Android", string dataDir = null, bool fresh = true)
+		{
+			DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "curling-test-" + Guid.NewGuid().ToString("N"));
+			ResetStatics();
+			Options options = Options.Parse(new[] { "--language", language, "--platform", platform, "--data", DataDir, "--seed", "7" });
+			Session = new Session(options, output);
+		}
+
+		static Dictionary<FieldInfo, object> initial;
+
+		// Every static of the game and of the stand-in goes back to its first value, as in a new process.
+		static void ResetStatics()
+		{
+			if (initial == null)
+			{
+				initial = new Dictionary<FieldInfo, object>();
+				foreach (Type t in typeof(Global).Assembly.GetTypes())
+				{
+					if (t.IsGenericTypeDefinition) continue;
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!f.IsLiteral && !f.IsInitOnly) initial[f] = f.GetValue(null);
+				}
+			}
+			foreach (KeyValuePair<FieldInfo, object> pair in initial) pair.Key.SetValue(null, pair.Value);
+		}
+
+		// Runs commands and returns what they printed.
+		public string Run(params string[] commands)
+		{
+			output.GetStringBuilder().Clear();
+			foreach (string c in commands)
+			{
+				string error = Session.Run(c);
+				Assert.Null(error);
+			}
+			return output.ToString();
+		}
+
+		public List<string> Screen()
+		{
+			string text = Run("screen");
+			return text.Split('\n').Select(l => l.TrimEnd('\r')).SkipWhile(l => !l.StartsWith("scene ")).Where(l => l.Length > 0).ToList();
+		}
+
+		// The point of a text on the screen, as `screen` prints it.
+		public Vector2 TextAt(string text)
+		{
+			string line = Screen().FirstOrDefault(l => l.StartsWith("text \"" + text + "\" "));
+			Assert.True(line != null, "no text \"" + text + "\" on the screen");
+			string[] xy = line.Substring(("text \"" + text + "\" ").Length).Split(' ')[0].Split(',');
+			return new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+		}
+
+		public string Tap(string text)
+		{
+			Vector2 p = TextAt(text);
+			return Run("tap " + p.x.ToString(CultureInfo.InvariantCulture) + " " + p.y.ToString(CultureInfo.InvariantCulture));
+		}
+
+		public void Dispose()
+		{
+			try { Directory.Delete(DataDir, true); } catch (IOException) { }
+		}
+	}
+}
