@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace CurlingHost
+{
+	public static partial class Scenes
+	{
+		static void HelpScene()
+		{
+			Common();
+		}
+	}
+}
