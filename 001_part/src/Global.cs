@@ -132,10 +132,8 @@ public class Global : MonoBehaviour{
         FileStream fileStream = new FileStream(GetDocumentsPath() + settingFile, FileMode.Create);
         BinaryWriter writer = new BinaryWriter(fileStream);
 
-        // The two leading ints are read back into stoneCount and endCount, so every load sets both
-        // to 1.
-        writer.Write(Convert.ToInt32(1));
-        writer.Write(Convert.ToInt32(1));
+        writer.Write(Convert.ToInt32(stoneCount));
+        writer.Write(Convert.ToInt32(endCount));
 
         writer.Write(Convert.ToInt32(firstColor));
         writer.Write(Convert.ToInt32(secondColor));
