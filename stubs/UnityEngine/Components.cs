@@ -34,24 +34,25 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		Material[] shared = new Material[] { new Material("Default") };
-		bool instanced;
+		// The copy that `material` made for this renderer alone; any other material (a shared one, or one
+		// assigned through `material`) is copied on the next read, as Unity does.
+		Material own;
 
 		public Material material
 		{
 			get
 			{
-				if (!instanced)
+				if (shared.Length > 0 && shared[0] != null && !ReferenceEquals(shared[0], own))
 				{
-					instanced = true;
-					if (shared.Length > 0 && shared[0] != null) { Material m = (Material)shared[0].CloneAsset(); m.name = shared[0].name + " (Instance)"; shared[0] = m; }
+					Material m = (Material)shared[0].CloneAsset(); m.name = shared[0].name + " (Instance)"; shared[0] = own = m;
 				}
 				return shared.Length > 0 ? shared[0] : null;
 			}
-			set { shared = new Material[] { value }; instanced = true; }
+			set { shared = new Material[] { value }; }
 		}
 		public Material sharedMaterial { get { return shared.Length > 0 ? shared[0] : null; } set { shared = new Material[] { value }; } }
-		public Material[] materials { get { return (Material[])shared.Clone(); } set { shared = (Material[])value.Clone(); instanced = true; } }
-		internal override void AfterClone() { shared = (Material[])shared.Clone(); instanced = false; }
+		public Material[] materials { get { return (Material[])shared.Clone(); } set { shared = (Material[])value.Clone(); } }
+		internal override void AfterClone() { shared = (Material[])shared.Clone(); own = null; }
 	}
 
 	public class MeshRenderer : Renderer { }

@@ -121,7 +121,7 @@ namespace UnityEngine
 					if ((ren == null || ren.enabled) && !string.IsNullOrEmpty(mesh.text) && textCamera != null)
 					{
 						Vector3 p = textCamera.WorldToScreenPoint(go.transform.position);
-						string dim = ren != null && ren.sharedMaterial != null && ren.sharedMaterial.color.r < 0.9f && ren.sharedMaterial.color.g < 0.9f ? " (dim)" : "";
+						string dim = ren != null && ren.sharedMaterial != null && ren.sharedMaterial.color.r < 0.9f && ren.sharedMaterial.color.g < 0.9f && ren.sharedMaterial.color.b < 0.9f ? " (dim)" : "";
 						lines.Add("text \"" + mesh.text.Replace("\n", " / ") + "\" " + F(p.x) + "," + F(p.y) + dim);
 					}
 				}
