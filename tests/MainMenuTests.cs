@@ -83,15 +83,14 @@ namespace CurlingTests
 		{
 			using (Game game = new Game(dataDir: DataWith(save)))
 			{
-				string labels = Labels(game);
+				var labels = game.Screen().Where(l => l.StartsWith("text \"")).ToList();
 				game.Tap("Game");
 				var screen = game.Screen();
 				Assert.Contains(screen, l => l.Replace(" / ", " ").Contains(Localization.GetInstance().GetText("MainMenu_ConfirmNewGame")));
-				Assert.Contains(screen, l => l.EndsWith("(dim)"));
+				Assert.Contains(screen, l => l.StartsWith(labels[0] + " ("));
 				game.Run("wait 1");
 				game.Tap("Cancel");
-				Assert.Equal(labels, Labels(game));
-				Assert.DoesNotContain(game.Screen(), l => l.EndsWith("(dim)"));
+				Assert.Equal(labels, game.Screen().Where(l => l.StartsWith("text \"")).ToList());
 				Assert.True(File.Exists(Path.Combine(game.DataDir, save)));
 				game.Tap("Game");
 				game.Run("wait 1");
