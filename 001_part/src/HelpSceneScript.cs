@@ -132,6 +132,7 @@ public partial class HelpSceneScript : GUIObject{
 				
 				pressed2 = false;
 				pressedInButton = false;
+				pressedOnLeft = pressedOnRight = false;
 				buttonBack.guiTexture.texture = buttonNotActiveTex;
 				
 			}	
@@ -204,9 +205,6 @@ public partial class HelpSceneScript : GUIObject{
 			demoButton.enable = enableDemoButton;
 			demoButton.SetGUIVisible(enableDemoButton);
 			
-			// The height grows by 20 on every OnGUI call, so the group clip rect keeps getting
-			// taller over time.
-			textRect.height = textRect.height+20;
 			GUI.BeginGroup(textRect);
 			RenderPage(new Rect(offSet,0,textRect.width,textRect.height), (string)pages[activePage]);
 			if(neighbourPage != activePage)
