@@ -11,7 +11,7 @@ namespace UnityEngine
 	public static class Engine
 	{
 		// One frame of the player; physics runs in fixed steps of Physics.fixedDeltaTime.
-		public static float frameTime = 1f / 30f;
+		public static float frameTime = 0.04f;
 		public static TextWriter Out = Console.Out;
 		public static bool QuitRequested;
 		public static string LoadedScene = "";
@@ -29,7 +29,7 @@ namespace UnityEngine
 		static string pendingLevel;
 		static float fixedAccumulator;
 		internal static float time;
-		internal static float deltaTime = 1f / 30f;
+		internal static float deltaTime = 0.04f;
 
 		// The host's settings and input: the folder of Resources, an asset that Resources.Load hands out
 		// (a prefab), the random seed, and each frame's touch, key and tilt.
@@ -186,7 +186,9 @@ namespace UnityEngine
 
 		static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
 		{
+			// The stand-in's own bookkeeping on MonoBehaviour is not copied.
 			for (Type t = src.GetType(); t != typeof(Component) && t != null; t = t.BaseType)
+				if (t != typeof(MonoBehaviour))
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.Name.Contains("<gameObject>")) continue;
@@ -194,10 +196,16 @@ namespace UnityEngine
 					Object o = v as Object;
 					Object mapped;
 					if (o != null && map.TryGetValue(o, out mapped)) v = mapped;
+					Object[] list = v as Object[];
+					if (list != null)
+					{
+						Object[] copy = (Object[])list.Clone();
+						for (int i = 0; i < copy.Length; i++)
+							if (copy[i] != null && map.TryGetValue(copy[i], out mapped)) copy[i] = mapped;
+						v = copy;
+					}
 					f.SetValue(dst, v);
 				}
-			MonoBehaviour mb = dst as MonoBehaviour;
-			if (mb != null) { mb.awoken = false; mb.started = false; }
 		}
 
 		internal static void QueueDestroy(Object obj)

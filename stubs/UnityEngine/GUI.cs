@@ -95,6 +95,8 @@ namespace UnityEngine
 		static string F2(float v) { return v.ToString("0.00", CultureInfo.InvariantCulture); }
 		static string R(Rect r) { return F(r.x) + "," + F(r.y) + " " + F(r.width) + "x" + F(r.height); }
 
+		static bool OnScreen(Rect r) { return r.width > 0 && r.height > 0 && r.x < Screen.width && r.xMax > 0.5f && r.y < Screen.height && r.yMax > 0.5f; }
+
 		public static List<string> Lines()
 		{
 			List<string> lines = new List<string>();
@@ -110,7 +112,7 @@ namespace UnityEngine
 				if (gt != null && gt.enabled && gt.texture != null)
 				{
 					Rect r = gt.ScreenRect();
-					if (r.width > 0 && r.height > 0)
+					if (OnScreen(r))
 						textures.Add(new KeyValuePair<float, string>(go.transform.position.z, "texture " + gt.texture.name + " " + R(r)));
 				}
 				GUIText text = go.guiText;
@@ -121,14 +123,17 @@ namespace UnityEngine
 					if ((ren == null || ren.enabled) && !string.IsNullOrEmpty(mesh.text) && textCamera != null)
 					{
 						Vector3 p = textCamera.WorldToScreenPoint(go.transform.position);
-						string dim = ren != null && ren.sharedMaterial != null && ren.sharedMaterial.color.r < 0.9f && ren.sharedMaterial.color.g < 0.9f && ren.sharedMaterial.color.b < 0.9f ? " (dim)" : "";
-						lines.Add("text \"" + mesh.text.Replace("\n", " / ") + "\" " + F(p.x) + "," + F(p.y) + dim);
+						Color c = ren != null && ren.sharedMaterial != null ? ren.sharedMaterial.color : Color.white;
+						string grey = Math.Abs(c.r - c.g) < 0.05f && Math.Abs(c.g - c.b) < 0.05f && c.r < 0.6f ? " (grey)" : "";
+						if (OnScreen(new Rect(p.x, p.y, 1, 1)))
+							lines.Add("text \"" + mesh.text.Replace("\n", " / ") + "\" " + F(p.x) + "," + F(p.y) + grey);
 					}
 				}
 				else if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
 				{
 					Vector3 p = go.transform.position;
-					lines.Add("text \"" + text.text.Replace("\n", " / ") + "\" " + F(p.x * Screen.width + text.pixelOffset.x) + "," + F(p.y * Screen.height + text.pixelOffset.y));
+					if (OnScreen(new Rect(p.x * Screen.width + text.pixelOffset.x, p.y * Screen.height + text.pixelOffset.y, 1, 1)))
+						lines.Add("text \"" + text.text.Replace("\n", " / ") + "\" " + F(p.x * Screen.width + text.pixelOffset.x) + "," + F(p.y * Screen.height + text.pixelOffset.y));
 				}
 			}
 			textures.Sort((a, b) => a.Key.CompareTo(b.Key));
@@ -137,7 +142,7 @@ namespace UnityEngine
 			foreach (KeyValuePair<float, string> t in textures) all.Add(t.Value);
 			for (int i = 1; i < lines.Count; i++) all.Add(lines[i]);
 			foreach (GUI.Drawn d in GUI.drawn)
-				all.Add(d.what.Replace("\n", " / ") + " " + R(d.rect) + (d.alpha < 1 ? " alpha " + F2(d.alpha) : ""));
+				if (OnScreen(d.rect)) all.Add(d.what.Replace("\n", " / ") + " " + R(d.rect) + (d.alpha < 1 ? " alpha " + F2(d.alpha) : ""));
 			Camera main = Camera.main;
 			foreach (GameObject go in Engine.Objects())
 			{

@@ -104,9 +104,9 @@ namespace UnityEngine
 	{
 		// Sliding friction on the ice (deceleration in m/s^2) and the share of the closing speed kept by a
 		// stone-stone collision.
-		internal static float friction = 0.2f;
+		internal static float friction = 0.114f;
 		internal static float restitution = 0.9f;
-		internal static float fixedDeltaTime = 1f / 30f;
+		internal static float fixedDeltaTime = 0.04f;
 
 		static readonly HashSet<long> contacts = new HashSet<long>();
 
