@@ -496,8 +496,6 @@ public class SceneManagerScript : MonoBehaviour
 		{
 			dataIndex = 0;
 			currentCountry = Global.firstCountry;
-			// Slot 0 is seeded before the draw loop, so it takes part in the duplicate count, but
-			// the first draw (i = 0) then overwrites it.
 			curTeamHeadsId[0] = firstPlayerHead0Id;
 		}
 		else
@@ -528,7 +526,7 @@ public class SceneManagerScript : MonoBehaviour
 			// The counter advances only when a draw is accepted, so rejected draws simply repeat.
 			// Men have 4 usable ids with caps 2, 1, 2 and 2. Women have 3 usable ids, each capped
 			// at 2. Both give enough room to fill four slots.
-			for(int i = 0; i < 4;)
+			for(int i = 1; i < 4;)
 			{
 				int headId = Random.Range(0, maxHeadId);
 				if(headId ==  curFrameHeadId) 
