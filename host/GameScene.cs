@@ -144,6 +144,7 @@ namespace CurlingHost
 			SecondCameraScript view = second.AddComponent<SecondCameraScript>();
 			view.frame = GuiTexture("Frame", Tex("secondCameraFrame"), second);
 			view.cam = Obj("SecondCameraView");
+			view.cam.layer = 9;
 			view.cam.AddComponent<Camera>();
 			view.cam.AddComponent<SecondCamScript>();
 			view.closeBottonTex = Tex("secondCameraClose");
@@ -290,15 +291,15 @@ namespace CurlingHost
 			choose.firstPlayerFlag = panel1.firstPlayerFlag;
 			choose.secondPlayerFlag = panel1.secondPlayerFlag;
 			choose.firstTeamLabel = Text("FirstTeamLabel", true, root);
-			choose.secondTeamLabel = Text("SecondTeamLabel", true, root);
+			choose.secondPanelPlayerTitle = Obj("SecondPlayerTitle", root);
+			choose.secondPanelCountryTitle = Obj("SecondCountryTitle", root);
+			choose.secondTeamLabel = Text("SecondTeamLabel", true, choose.secondPanelPlayerTitle);
 			choose.firstTeamCountryText = Text("FirstCountry", true, root);
-			choose.secondTeamCountryText = Text("SecondCountry", true, root);
+			choose.secondTeamCountryText = Text("SecondCountry", true, choose.secondPanelCountryTitle);
 			choose.firstTeamCountryTextMesh = choose.firstTeamCountryText.GetComponent<TextMesh>();
 			choose.secondTeamCountryTextMesh = choose.secondTeamCountryText.GetComponent<TextMesh>();
 			choose.secondPanelArrowLeft2 = Obj("SecondModelArrowLeft", root);
 			choose.secondPanelArrowRight2 = Obj("SecondModelArrowRight", root);
-			choose.secondPanelPlayerTitle = Obj("SecondPlayerTitle", root);
-			choose.secondPanelCountryTitle = Obj("SecondCountryTitle", root);
 			choose.chooseCamera = Obj("ChooseCamera", root);
 			choose.chooseCamera.AddComponent<Camera>();
 			choose.idleMenAnim = Clip("idleMen", 2);

@@ -95,6 +95,13 @@ namespace UnityEngine
 		static string F2(float v) { return v.ToString("0.00", CultureInfo.InvariantCulture); }
 		static string R(Rect r) { return F(r.x) + "," + F(r.y) + " " + F(r.width) + "x" + F(r.height); }
 
+		static Camera LayerCamera(int layer)
+		{
+			foreach (GameObject go in Engine.Objects())
+				if (!go.destroyed && go.layer == layer && go.activeInHierarchy && go.camera != null && go.camera.enabled) return go.camera;
+			return null;
+		}
+
 		static bool OnScreen(Rect r) { return r.width > 0 && r.height > 0 && r.x < Screen.width && r.xMax > 0.5f && r.y < Screen.height && r.yMax > 0.5f; }
 
 		public static List<string> Lines()
@@ -112,6 +119,14 @@ namespace UnityEngine
 				if (gt != null && gt.enabled && gt.texture != null)
 				{
 					Rect r = gt.ScreenRect();
+					// A texture on another layer is drawn by the camera on that layer, within its view.
+					if (go.layer != 0)
+					{
+						Camera view = LayerCamera(go.layer);
+						if (view == null) continue;
+						r.x += view.rect.x * Screen.width;
+						r.y += view.rect.y * Screen.height;
+					}
 					if (OnScreen(r))
 						textures.Add(new KeyValuePair<float, string>(go.transform.position.z, "texture " + gt.texture.name + " " + R(r)));
 				}
@@ -152,6 +167,14 @@ namespace UnityEngine
 				Vector3 w = go.transform.position;
 				string line = "stone " + go.name + " world " + F2(w.x) + "," + F2(w.y) + "," + F2(w.z);
 				if (main != null) { Vector3 s = main.WorldToScreenPoint(w); if (s.z > 0) line += " screen " + F(s.x) + "," + F(s.y); }
+				// Where a smaller view shows it too, its point there.
+				foreach (GameObject c in Engine.Objects())
+				{
+					Camera cam = c.camera;
+					if (cam == null || !cam.enabled || c.destroyed || !c.activeInHierarchy || cam == main || cam.rect.width >= 1) continue;
+					Vector3 v = cam.WorldToScreenPoint(w);
+					if (v.z > 0 && cam.PixelRect().Contains(v)) line += " view " + F(v.x) + "," + F(v.y);
+				}
 				all.Add(line);
 			}
 			return all;

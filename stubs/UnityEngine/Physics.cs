@@ -225,7 +225,7 @@ namespace UnityEngine
 			}
 		}
 
-		Rect PixelRect() { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
+		internal Rect PixelRect() { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
 
 		Vector3 Direction(Vector3 screen)
 		{
