@@ -2418,7 +2418,7 @@ public class GameManagerScript: MonoBehaviour
 					{
 						(tournamentManager.tournamentLayer.playButton.guiTexture as GUITexture).enabled = false;
 				
-						(tournamentManager.tournamentLayer.buttonText.guiText as GUIText).enabled = false;
+						tournamentManager.tournamentLayer.buttonText.renderer.enabled = false;
 					}
 				}
 				else//Если обычная игра, переходим в статистику
