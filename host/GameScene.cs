@@ -112,12 +112,7 @@ namespace CurlingHost
 			scene.sweepMove1_4Clip = Clip("sweepMove1_4", 1);
 			scene.sweepMove2_1Clip = Clip("sweepMove2_1", 0.5f);
 			scene.sweepMove2_2Clip = Clip("sweepMove2_2", 0.5f);
-			scene.brushMat = new Material("brush");
-			foreach (System.Reflection.FieldInfo f in typeof(SceneManagerScript).GetFields())
-			{
-				if (f.FieldType == typeof(Material) && f.GetValue(scene) == null) f.SetValue(scene, new Material(f.Name));
-				if (f.FieldType == typeof(Texture2D) && f.GetValue(scene) == null) f.SetValue(scene, Tex("flag" + f.Name.Replace("FlagTex", "")));
-			}
+			Blanks(scene);
 		}
 
 		static void Sheet()

@@ -26,9 +26,7 @@ namespace CurlingHost
 			menu.panel = Panel().gameObject;
 			menu.musicScrollBar = ScrollBar("MusicScrollBar");
 			menu.sfxScrollBar = ScrollBar("SfxScrollBar");
-			// Every option texture is a blank texture named after its field.
-			foreach (System.Reflection.FieldInfo f in typeof(InterfaceMenuSettingScript).GetFields())
-				if (f.FieldType == typeof(Texture2D)) f.SetValue(menu, Tex(f.Name));
+			Blanks(menu);
 		}
 	}
 }

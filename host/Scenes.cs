@@ -28,6 +28,18 @@ namespace CurlingHost
 
 		internal static Texture2D Tex(string name) { return new Texture2D(name); }
 
+		// Every texture and material field the builder left unset gets a blank one named after the field
+		// (a flag "USAFlagTex" is named "flagUSA").
+		internal static void Blanks(object script)
+		{
+			foreach (System.Reflection.FieldInfo f in script.GetType().GetFields())
+			{
+				if (f.GetValue(script) != null) continue;
+				if (f.FieldType == typeof(Texture2D)) f.SetValue(script, Tex(f.Name.EndsWith("FlagTex") ? "flag" + f.Name.Replace("FlagTex", "") : f.Name));
+				if (f.FieldType == typeof(Material)) f.SetValue(script, new Material(f.Name));
+			}
+		}
+
 		internal static GameObject Obj(string name, GameObject parent = null)
 		{
 			GameObject go = new GameObject(name);

@@ -30,7 +30,7 @@ namespace CurlingTests
 				game.Tap("Statistics");
 				var screen = game.Screen();
 				Assert.Equal("scene Statistics", screen[0]);
-				Assert.DoesNotContain(screen, l => l.StartsWith("texture statisticsPanel"));
+				Assert.DoesNotContain(screen, l => l.StartsWith("texture panelTex"));
 				game.Tap("Menu");
 				Assert.Equal("scene MainMenu", game.Screen()[0]);
 
@@ -45,16 +45,16 @@ namespace CurlingTests
 				game.Tap("Statistics");
 				screen = game.Screen();
 				Assert.Equal(new[] { "flagJapan", "flagUSA", "flagFrance", "flagUSA", "flagDenmark", "flagUSA", "flagChina", "flagUSA", "flagCanada" }, Flags(game).Take(9));
-				Assert.StartsWith("texture statisticsPanelTournament 95,483 ", screen.First(l => l.StartsWith("texture statisticsPanel")));
+				Assert.StartsWith("texture panelTexTournament 95,483 ", screen.First(l => l.StartsWith("texture panelTex")));
 				Assert.Contains(screen, l => l.StartsWith("text \"Tournament\""));
-				Assert.Contains(screen, l => l.StartsWith("texture humanLogo"));
-				Assert.Contains(screen, l => l.StartsWith("texture computerLogo"));
+				Assert.Contains(screen, l => l.StartsWith("texture humanLogoTex"));
+				Assert.Contains(screen, l => l.StartsWith("texture computerLogoTex"));
 				Assert.Contains(screen, l => l.StartsWith("text \"3\" 504,"));
 				Assert.Contains(screen, l => l.StartsWith("text \"" + DateTime.Now.ToString("dd.MM.yyyy") + "\""));
 
 				// A drag up by 1.4 rows snaps back to one row: the second newest at the top.
 				game.Run("drag 320 200 320 400", "wait 2");
-				Assert.StartsWith("texture statisticsPanel 95,483 ", game.Screen().First(l => l.StartsWith("texture statisticsPanel")));
+				Assert.StartsWith("texture panelTex 95,483 ", game.Screen().First(l => l.StartsWith("texture panelTex")));
 				Assert.Equal("flagFrance", Flags(game)[0]);
 				game.Tap("Menu");
 				Assert.Equal("scene MainMenu", game.Screen()[0]);
