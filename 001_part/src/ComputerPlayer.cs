@@ -827,7 +827,7 @@ public class ComputerPlayer
 					Vector2 v = RotateVector(firstShootEnd - firstShootStart, Mathf.PI / 2).normalized;
 					if (CrossVectors(firstShootEnd - firstShootStart, GetVec2(csTransform) - firstShootStart) > 0)
 						v = NegativeVector(v);
-					csRigidbody.AddForce(v * csRigidbody.velocity.magnitude);
+					csRigidbody.AddForce(GetVec3(v) * csRigidbody.velocity.magnitude);
 				}
 			}
 		}
@@ -1372,9 +1372,7 @@ public class ComputerPlayer
 				GameObject stone3 = StoneHaveGuard(opponent, gms.currentPlayer, gms.currentStone, stone2);
 				if (stone3 != null && IsWayOpen(stone3, stone2))
 				{
-					// Random.Range(0, 50) on ints returns 0 to 49, so this raise branch is never
-					// taken.
-					if (Random.Range(0, 50) >= 50)
+					if (Random.Range(0, 100) >= 50)
 					{
 						test = GetRandomV2(GetVec2(stone2), sms.stoneRadius, sms.stoneRadius, true);
 						return MakeRaise(gms.currentStone, stone3, (Vector2)(test - (Vector3)GetVec2(stone3)));

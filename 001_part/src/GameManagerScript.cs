@@ -2452,7 +2452,7 @@ public class GameManagerScript: MonoBehaviour
 					}
 					else
 					{
-						if(Global.difficultyLevel != DifficultyLevel.Easy)
+						if(Global.difficultyLevel != DifficultyLevel.Easy && showComputerHandHelp == false)
 						{
 							if(gameInterface.timePanel.isVisible == false)
 								gameInterface.timePanel.SetGUIVisible(true);
