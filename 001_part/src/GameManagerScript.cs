@@ -620,10 +620,6 @@ public class GameManagerScript: MonoBehaviour
 			// clip itself is not stored.
 			PlayRandomSweepAnimation(true);
 			PlayRandomSweepAnimation(false);
-			
-			SManager.SetModelHeadPrefab(false, Global.teamSexType == TeamSexType.Male);
-			
-			UpdateSceneForPlayer();
 
 			GFunc.SetUpdateForSkinnedMeshRenderer(SManager.playerSkip, true);
 			
@@ -636,6 +632,10 @@ public class GameManagerScript: MonoBehaviour
 		}
 		
 		currentStone = SManager.LoadFromStream(stream);
+		
+		SManager.SetModelHeadPrefab(false, Global.teamSexType == TeamSexType.Male);
+		
+		UpdateSceneForPlayer();
 
 		computerPlayer.LoadFromStream(stream);
 		
