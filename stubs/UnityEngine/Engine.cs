@@ -328,6 +328,8 @@ namespace UnityEngine
 					if (c is AudioSource) ((AudioSource)c).Advance(frameTime);
 			}
 			Call("LateUpdate");
+			// What was destroyed this frame is gone before anything is drawn.
+			FlushDestroys();
 			GUI.BeginFrame();
 			Call("OnGUI");
 			Input.EndFrame();
