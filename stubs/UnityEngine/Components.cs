@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Texture : Object { public int width = 1, height = 1; }
+	public class Texture : Object { }
 	public class Texture2D : Texture
 	{
 		public Texture2D() { }
@@ -50,7 +50,7 @@ namespace UnityEngine
 			}
 			set { shared = new Material[] { value }; }
 		}
-		public Material sharedMaterial { get { return shared.Length > 0 ? shared[0] : null; } set { shared = new Material[] { value }; } }
+		internal Material sharedMaterial { get { return shared.Length > 0 ? shared[0] : null; } set { shared = new Material[] { value }; } }
 		public Material[] materials { get { return (Material[])shared.Clone(); } set { shared = (Material[])value.Clone(); } }
 		internal override void AfterClone() { shared = (Material[])shared.Clone(); own = null; }
 	}

@@ -115,7 +115,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static IEnumerable<GameObject> Objects() { return objects.ToArray(); }
+		internal static IEnumerable<GameObject> Objects() { return objects.ToArray(); }
 
 		// Messages are found by name whatever their parameters: a method without any gets no argument.
 		internal static void Invoke(MonoBehaviour mb, string name, object arg)

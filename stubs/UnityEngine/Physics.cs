@@ -96,7 +96,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public GameObject gameObject;
-		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 	}
 
 	// The simulation of the stones. The constants are fitted so that the computer player's own force map holds.
@@ -213,7 +212,6 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000;
 		public Rect rect = new Rect(0, 0, 1, 1);
 
 		public static Camera main
