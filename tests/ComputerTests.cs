@@ -8,8 +8,6 @@ namespace CurlingTests
 {
 	public class ComputerTests
 	{
-		static GameManagerScript Manager() { return GameObject.Find("GameManager").GetComponent<GameManagerScript>(); }
-
 		// A single game on the level, started from the team screen (the turn message still shown).
 		static Game Single(DifficultyLevel level, string dataDir = null)
 		{
@@ -48,7 +46,7 @@ namespace CurlingTests
 		{
 			using (Game game = Single(level))
 			{
-				GameManagerScript gm = Manager();
+				GameManagerScript gm = Game.Manager();
 				Assert.Equal(PlayerType.Computer, gm.secondPlayer.type);
 				List<GameObject> thrown = new List<GameObject>();
 				bool? struck = null;
@@ -98,7 +96,7 @@ namespace CurlingTests
 		{
 			using (Game game = Single(DifficultyLevel.Easy))
 			{
-				GameManagerScript gm = Manager();
+				GameManagerScript gm = Game.Manager();
 				Player tutored = gm.currentPlayer;
 				game.Run("tap 320 500");
 				List<string> texts = new List<string>();
@@ -131,7 +129,7 @@ namespace CurlingTests
 					Assert.Contains(next.Screen(), l => l.StartsWith("text \"Skip the demonstration / throw?\""));
 					next.Tap(answer);
 					next.Run("wait 1", "tap 320 500", "wait 4");
-					gm = Manager();
+					gm = Game.Manager();
 					bool again = answer == "Cancel";
 					Assert.Equal(again, gm.showComputerHandHelp);
 					Assert.Equal(again, next.Screen().Any(l => l.StartsWith("texture helpHand ")));
@@ -156,7 +154,7 @@ namespace CurlingTests
 				game.Run("wait 1");
 				game.Tap("Demo");
 				game.Run("wait 0.5");
-				GameManagerScript gm = Manager();
+				GameManagerScript gm = Game.Manager();
 				Assert.Equal(LoadGameAction.ShowDemo, Global.gameAction);
 				bool released = false;
 				List<string> screen = game.Screen();
@@ -191,7 +189,7 @@ namespace CurlingTests
 				game.Run("wait 1", "tap 320 348", "wait 0.5");
 				game.Tap("Start");
 				game.Run("wait 1", "tap 320 500", "wait 1");
-				GameManagerScript gm = Manager();
+				GameManagerScript gm = Game.Manager();
 				GameObject stone = gm.currentStone;
 				// What the release of the aim does: the force, then the throw animation.
 				gm.forceVec = new Vector3(0, 0, force);

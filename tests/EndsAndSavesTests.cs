@@ -12,18 +12,9 @@ namespace CurlingTests
 	// 4 stones and 4 ends set in Setting, Double mode so that both sides throw by hand.
 	public class EndsAndSavesTests
 	{
-		static GameManagerScript Manager() { return GameObject.Find("GameManager").GetComponent<GameManagerScript>(); }
-
 		static SceneManagerScript Sheet() { return GameObject.Find("SceneManager").GetComponent<SceneManagerScript>(); }
 
 		static bool Shows(List<string> screen, string texture) { return screen.Any(l => l.StartsWith("texture " + texture + " ")); }
-
-		static void TapTexture(Game game, string name)
-		{
-			string[] p = game.Screen().First(l => l.StartsWith("texture " + name + " ")).Split(' ');
-			float[] v = p[2].Split(',').Concat(p[3].Split('x')).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
-			game.Run(FormattableString.Invariant($"tap {v[0] + v[2] / 2} {v[1] + v[3] / 2}"));
-		}
 
 		// Setting: 4 ends, 4 stones; then Game, the Double tab and Start.
 		static Game NewMatch()
@@ -31,13 +22,13 @@ namespace CurlingTests
 			Game game = new Game();
 			game.Tap("Setting");
 			game.Run("wait 0.2");
-			TapTexture(game, "buttonEndThreeTex");
-			TapTexture(game, "buttonStonesFourTex");
+			game.TapTexture("buttonEndThreeTex");
+			game.TapTexture("buttonStonesFourTex");
 			game.Tap("Back");
 			game.Run("wait 0.5");
 			game.Tap("Game");
 			game.Run("wait 0.5");
-			TapTexture(game, "double");
+			game.TapTexture("double");
 			game.Tap("Start");
 			game.Run("wait 1");
 			return game;
@@ -50,7 +41,7 @@ namespace CurlingTests
 			{
 				List<string> screen = game.Screen();
 				if (Shows(screen, "messageTop") || Shows(screen, "tableCell")) game.Run("tap 320 500", "wait 1");
-				else if (Manager().gameInterface.HaveInfo()) game.Run("wait 0.5");
+				else if (Game.Manager().gameInterface.HaveInfo()) game.Run("wait 0.5");
 				else break;
 			}
 		}
@@ -102,7 +93,7 @@ namespace CurlingTests
 				Settle(game);
 				game.Run("drag 320 211 320 340 1", "wait 20");
 				var lying = new List<KeyValuePair<PlayerName, float>>();
-				while (Manager().endPlayed == 0)
+				while (Game.Manager().endPlayed == 0)
 				{
 					lying = Enumerable.Range(0, sheet.stones.length).Select(i => (GameObject)sheet.stones[i])
 						.Select(s => new KeyValuePair<PlayerName, float>(s.GetComponent<StoneScript>().playerName, Vector3.Distance(s.transform.position, sheet.houseCenter))).ToList();
@@ -140,8 +131,8 @@ namespace CurlingTests
 		{
 			using (Game game = NewMatch())
 			{
-				while (Manager().gameState != GameState.EndPlay) Throw(game);
-				GameManagerScript manager = Manager();
+				while (Game.Manager().gameState != GameState.EndPlay) Throw(game);
+				GameManagerScript manager = Game.Manager();
 				string winner = manager.firstPlayer.win > manager.secondPlayer.win ? "red" : "green";
 				Assert.NotEqual(manager.firstPlayer.win, manager.secondPlayer.win);
 				Assert.True(manager.endPlayed >= 4);
@@ -180,7 +171,7 @@ namespace CurlingTests
 
 				game.Tap("Game");
 				game.Run("wait 0.5");
-				TapTexture(game, "double");
+				game.TapTexture("double");
 				game.Tap("Start");
 				game.Run("wait 1");
 				Settle(game);
@@ -201,7 +192,7 @@ namespace CurlingTests
 			{
 				for (int i = 0; i < 9; i++) Throw(game);
 				Settle(game);
-				GameManagerScript before = Manager();
+				GameManagerScript before = Game.Manager();
 				var state = new object[] { before.gamePhase, before.skipPhase, before.currentPlayer.name, before.endPlayed, before.totalPushStone, before.firstPlayer.win, before.secondPlayer.win };
 				Assert.Equal(1, before.endPlayed);
 				List<string> left = game.Screen();
@@ -213,7 +204,7 @@ namespace CurlingTests
 
 				Assert.Equal(left.OrderBy(l => l), loaded.OrderBy(l => l));
 				Assert.Equal(2, Stones(loaded).Length);
-				GameManagerScript after = Manager();
+				GameManagerScript after = Game.Manager();
 				Assert.NotSame(before, after);
 				Assert.Equal(state, new object[] { after.gamePhase, after.skipPhase, after.currentPlayer.name, after.endPlayed, after.totalPushStone, after.firstPlayer.win, after.secondPlayer.win });
 
@@ -255,7 +246,7 @@ namespace CurlingTests
 				game.Tap("Game");
 				game.Run("wait 0.5", "pause");
 				Assert.False(File.Exists(save));
-				TapTexture(game, "double");
+				game.TapTexture("double");
 				game.Tap("Start");
 				game.Run("wait 1");
 				Settle(game);

@@ -72,6 +72,22 @@ namespace CurlingTests
 			return new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
 		}
 
+		// The rectangle of a texture as `screen` prints it: "texture NAME X,Y WxH".
+		public Rect TextureAt(string name)
+		{
+			string[] p = Screen().First(l => l.StartsWith("texture " + name + " ")).Split(' ');
+			float[] v = p[2].Split(',').Concat(p[3].Split('x')).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+			return new Rect(v[0], v[1], v[2], v[3]);
+		}
+
+		public string TapTexture(string name)
+		{
+			Rect r = TextureAt(name);
+			return Run(FormattableString.Invariant($"tap {r.x + r.width / 2} {r.y + r.height / 2}"));
+		}
+
+		public static GameManagerScript Manager() { return GameObject.Find("GameManager").GetComponent<GameManagerScript>(); }
+
 		public string Tap(string text)
 		{
 			Vector2 p = TextAt(text);

@@ -27,8 +27,6 @@ namespace CurlingTests
 			return game;
 		}
 
-		static GameManagerScript Manager() { return GameObject.Find("GameManager").GetComponent<GameManagerScript>(); }
-
 		static List<string> Stones(Game game) { return game.Screen().Where(l => l.StartsWith("stone Stone")).ToList(); }
 
 		static float Z(string stoneLine) { return float.Parse(stoneLine.Split(' ')[3].Split(',')[2], System.Globalization.CultureInfo.InvariantCulture); }
@@ -68,7 +66,7 @@ namespace CurlingTests
 		{
 			using (Game game = DoubleMatch())
 			{
-				GameManagerScript gm = Manager();
+				GameManagerScript gm = Game.Manager();
 				Player thrower = gm.currentPlayer;
 				game.Run("drag 320 320 440 211 1");
 				Assert.True(gm.SManager.angularForceArrowScript.isVisible);
@@ -94,7 +92,7 @@ namespace CurlingTests
 				{
 					game.Run("drag 320 211 320 331 1", "wait 8");
 					for (int i = 0; i < 6 * swept; i++) game.Run("drag 240 560 400 560 0.3", "drag 400 560 240 560 0.3");
-					if (swept == 1) Assert.True(Manager().sweepCount > 10);
+					if (swept == 1) Assert.True(Game.Manager().sweepCount > 10);
 					game.Run("wait 30");
 					ends[swept] = Z(game.Screen().First(l => l.StartsWith("stone Stone") && !l.Contains("2.22 ")));
 				}
@@ -127,7 +125,7 @@ namespace CurlingTests
 		{
 			using (Game game = DoubleMatch())
 			{
-				GameManagerScript gm = Manager();
+				GameManagerScript gm = Game.Manager();
 				Assert.Equal(PlayerType.Human, gm.firstPlayer.type);
 				Assert.Equal(PlayerType.Human, gm.secondPlayer.type);
 				Player first = gm.currentPlayer;
@@ -145,10 +143,10 @@ namespace CurlingTests
 			using (Game game = DoubleMatch())
 			{
 				Assert.Contains(game.Screen(), l => l.StartsWith("texture timerBack"));
-				Player first = Manager().currentPlayer;
+				Player first = Game.Manager().currentPlayer;
 				game.Run("wait 33");
 				Assert.Contains(game.Screen(), l => l.StartsWith("text \"Time is up."));
-				Assert.NotSame(first, Manager().currentPlayer);
+				Assert.NotSame(first, Game.Manager().currentPlayer);
 				Assert.Equal(1, first.stoneUsed);
 			}
 		}
@@ -195,7 +193,7 @@ namespace CurlingTests
 					game.Run("drag 120 230 " + (200 + 80 * run) + " 230 0.5", "wait 1");
 					game.Tap("Start");
 					game.Run("wait 1");
-					SceneManagerScript sm = Manager().SManager;
+					SceneManagerScript sm = Game.Manager().SManager;
 					Assert.Equal(sm.firstPlayerHead0Id, sm.playersHeadId[0]);
 					Assert.Equal(sm.secondPlayerHead0Id, sm.playersHeadId[4]);
 				}

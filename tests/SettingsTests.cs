@@ -9,21 +9,6 @@ namespace CurlingTests
 {
 	public class SettingsTests
 	{
-		// The rectangle of a texture as `screen` prints it: "texture NAME X,Y WxH".
-		static Rect TextureAt(Game game, string name)
-		{
-			string line = game.Screen().First(l => l.StartsWith("texture " + name + " "));
-			string[] p = line.Split(' ')[2].Split(',').Concat(line.Split(' ')[3].Split('x')).ToArray();
-			float[] v = p.Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
-			return new Rect(v[0], v[1], v[2], v[3]);
-		}
-
-		static void TapTexture(Game game, string name)
-		{
-			Rect r = TextureAt(game, name);
-			game.Run(FormattableString.Invariant($"tap {r.x + r.width / 2} {r.y + r.height / 2}"));
-		}
-
 		// Opens Setting from the main menu and lets its 0.1 s input delay pass.
 		static void OpenSetting(Game game)
 		{
@@ -64,8 +49,8 @@ namespace CurlingTests
 				Assert.Equal(StoneColor.Green, Global.firstColor);
 				Assert.NotEqual(StoneColor.Green, Global.secondColor);
 				Assert.Contains(game.Screen(), l => l.StartsWith("texture stoneGreen "));
-				TapTexture(game, "buttonEndFiveTex");
-				TapTexture(game, "buttonStonesSixTex");
+				game.TapTexture("buttonEndFiveTex");
+				game.TapTexture("buttonStonesSixTex");
 				game.Tap("Hard");
 				Assert.Equal(new[] { "buttonEndFiveActiveTex", "buttonGreenActiveTex", "buttonLevelHardActiveTex", "buttonStonesSixActiveTex" }, Active(game));
 				game.Tap("Back");
@@ -122,7 +107,7 @@ namespace CurlingTests
 			using (Game game = new Game())
 			{
 				OpenSetting(game);
-				Rect music = TextureAt(game, "MusicScrollBarBack"), sfx = TextureAt(game, "SfxScrollBarBack");
+				Rect music = game.TextureAt("MusicScrollBarBack"), sfx = game.TextureAt("SfxScrollBarBack");
 				float my = music.y + music.height / 2, sy = sfx.y + sfx.height / 2;
 				game.Run(FormattableString.Invariant($"drag {music.x + music.width / 2} {my} {music.x + music.width * 0.3f} {my}"));
 				Assert.Equal(0.3f, Global.musicGain, 2);

@@ -21,14 +21,12 @@ namespace CurlingTests
 			return game;
 		}
 
-		static GameManagerScript Manager() { return GameObject.Find("GameManager").GetComponent<GameManagerScript>(); }
-
 		// Plays the match offered by the bracket: the player's side draws to the tee and the other throws short,
 		// or the other way round; then the table and the messages are closed.
 		static void PlayMatch(Game game, bool win)
 		{
 			game.Tap("Play");
-			GameManagerScript gm = Manager();
+			GameManagerScript gm = Game.Manager();
 			gm.secondPlayer.type = PlayerType.Human;
 			for (int i = 0; i < 6 && gm.gameState == GameState.Playing; i++)
 			{
@@ -55,7 +53,7 @@ namespace CurlingTests
 				string opponent = Title(game).Split(new[] { " vs " }, System.StringSplitOptions.None)[1].Split('"')[0];
 				Assert.StartsWith("text \"USA vs ", Title(game));
 				game.Tap("Play");
-				GameManagerScript gm = Manager();
+				GameManagerScript gm = Game.Manager();
 				Assert.Equal(GameState.Playing, gm.gameState);
 				Assert.Equal(DifficultyLevel.Easy, Global.difficultyLevel);
 				Assert.Equal(opponent, gm.SManager.GetCountryName(Global.secondCountry));
@@ -69,7 +67,7 @@ namespace CurlingTests
 			using (Game game = Bracket())
 			{
 				PlayMatch(game, true);
-				Assert.Equal(2, Manager().tournamentManager.currentPairLevel);
+				Assert.Equal(2, Game.Manager().tournamentManager.currentPairLevel);
 				Assert.StartsWith("text \"USA vs ", Title(game));
 				Assert.Contains(game.Screen(), l => l.StartsWith("text \"Play\""));
 				PlayMatch(game, true);
@@ -94,7 +92,7 @@ namespace CurlingTests
 				Assert.DoesNotContain(game.Screen(), l => l.StartsWith("text \"Play\""));
 				Assert.DoesNotContain(game.Screen(), l => l.StartsWith("texture tournamentButton"));
 				game.Run("wait 20");
-				TournamentManager tm = Manager().tournamentManager;
+				TournamentManager tm = Game.Manager().tournamentManager;
 				Assert.Equal(0, tm.currentPairLevel);
 				Assert.True(tm.pairs[0].setData);
 				game.Tap("Menu");
@@ -115,8 +113,8 @@ namespace CurlingTests
 				Assert.True(File.Exists(Path.Combine(game.DataDir, "game.bin")));
 				game.Tap("Load Game");
 				game.Run("wait 1");
-				Assert.Equal(GameState.ShowTournament, Manager().gameState);
-				Assert.Equal(2, Manager().tournamentManager.currentPairLevel);
+				Assert.Equal(GameState.ShowTournament, Game.Manager().gameState);
+				Assert.Equal(2, Game.Manager().tournamentManager.currentPairLevel);
 				Assert.Equal(title, Title(game));
 				Assert.Contains(game.Screen(), l => l.StartsWith("text \"Play\""));
 			}
