@@ -69,6 +69,8 @@ namespace CurlingTests
 			return game.Screen().First(l => l.StartsWith("text \"") && Regex.IsMatch(l, @" \d+x\d+$"));
 		}
 
+		static string[] Lines(string page) { return page.Split('"')[1].Split(new[] { " / " }, StringSplitOptions.None); }
+
 		[Fact]
 		public void HelpTurnsPagesInTheDeviceLanguageAndStartsTheDemo()
 		{
@@ -79,9 +81,15 @@ namespace CurlingTests
 				Assert.StartsWith("text \"Curling wird auf einer / langen Eisbahn", first);
 				Assert.Equal(first, Page(game));
 				Assert.Contains(game.Screen(), l => l.StartsWith("text \"Demo\""));
+				// Page 1's last line ends above the Demo button's top; page 2 goes on from there.
+				Rect demo = game.TextureAt("DemoButtonTex");
+				string[] area = first.Substring(first.LastIndexOf('"') + 2).Split(',', ' ', 'x');
+				float lineHeight = FontManager.GetInstance().CalcTextSize(FontManager.GetInstance().GetFont(FontSize.Big), "A").y;
+				Assert.True(int.Parse(area[1]) + int.Parse(area[3]) - Lines(first).Length * lineHeight >= demo.y + demo.height);
 
 				game.Run("tap 576 480", "wait 0.1");
 				string second = Page(game);
+				Assert.StartsWith(string.Join(" ", Lines(first).Concat(Lines(second))), Localization.GetInstance().GetText("HelpScene_Text"));
 				Assert.NotEqual(first.Split('"')[1], second.Split('"')[1]);
 				Assert.DoesNotContain(game.Screen(), l => l.StartsWith("text \"Demo\""));
 				game.Run("drag 400 480 100 480", "wait 2");
