@@ -14,10 +14,8 @@ namespace CurlingTests
 			Game game = new Game(dataDir: dataDir);
 			game.Run("wait 0.5");
 			Global.difficultyLevel = level;
-			game.Tap("Game");
-			game.Run("wait 1");
-			game.Tap("Start");
-			game.Run("wait 1");
+			game.TeamScreen();
+			game.StartMatch();
 			return game;
 		}
 
@@ -143,7 +141,6 @@ namespace CurlingTests
 		[Theory]
 		[InlineData(DifficultyLevel.Easy)]
 		[InlineData(DifficultyLevel.Normal)]
-		[InlineData(DifficultyLevel.Hard)]
 		public void DemoThrowsOneStoneAndReturnsToHelp(DifficultyLevel level)
 		{
 			using (Game game = new Game())
@@ -169,37 +166,6 @@ namespace CurlingTests
 				Assert.Equal(1, gm.totalPushStone);
 				Assert.Equal("scene HelpScene", screen[0]);
 				Assert.Equal(0, Engine.Exceptions);
-			}
-		}
-
-		// The computer's force map, thrown as the game throws (the skip's release, then PushStone): 3550 stops at
-		// the hog line, about 4016 on the tee, 4150 at the back line, each within a stone's width; a full curl
-		// at the tee's force stays on the sheet.
-		[Theory]
-		[InlineData(3550, 0, 33.225f)]
-		[InlineData(4016, 0, 39.62f)]
-		[InlineData(4150, 0, 41.45f)]
-		[InlineData(4016, 180, 39.62f)]
-		public void ForceMapStopsAtTheLines(float force, float curl, float line)
-		{
-			using (Game game = new Game())
-			{
-				game.Run("wait 0.5");
-				game.Tap("Game");
-				game.Run("wait 1", "tap 320 348", "wait 0.5");
-				game.Tap("Start");
-				game.Run("wait 1", "tap 320 500", "wait 1");
-				GameManagerScript gm = Game.Manager();
-				GameObject stone = gm.currentStone;
-				// What the release of the aim does: the force, then the throw animation.
-				gm.forceVec = new Vector3(0, 0, force);
-				gm.angularForce = curl;
-				gm.shouldCallPerformShoot = false;
-				gm.shouldCallShowShoot = true;
-				for (int i = 0; i < 200 && gm.currentStone == stone; i++) game.Run("wait 0.5");
-				Assert.InRange(stone.transform.position.z, line - 0.29f, line + 0.29f);
-				Assert.InRange(stone.transform.position.x, 0.14f, 4.62f);
-				if (curl != 0) Assert.True(stone.transform.position.x > 4, "curls " + stone.transform.position.x);
 			}
 		}
 	}

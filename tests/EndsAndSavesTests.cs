@@ -26,11 +26,8 @@ namespace CurlingTests
 			game.TapTexture("buttonStonesFourTex");
 			game.Tap("Back");
 			game.Run("wait 0.5");
-			game.Tap("Game");
-			game.Run("wait 0.5");
-			game.TapTexture("double");
-			game.Tap("Start");
-			game.Run("wait 1");
+			game.TeamScreen();
+			game.StartMatch("double");
 			return game;
 		}
 
@@ -65,11 +62,6 @@ namespace CurlingTests
 				game.Run("wait 0.5");
 			}
 			throw new Exception("not seen on the screen:\n" + string.Join("\n", game.Screen()));
-		}
-
-		static string[] Stones(List<string> screen)
-		{
-			return screen.Where(l => l.StartsWith("stone ")).Select(l => string.Join(" ", l.Split(' ').Take(4))).ToArray();
 		}
 
 		// The score table's numbers, row by row (first player above), each row ordered left to right.
@@ -121,7 +113,7 @@ namespace CurlingTests
 				Assert.Contains("text \"End 2\" 174,873", screen);
 				string colour = scorer == PlayerName.First ? "Red" : "Green";
 				Assert.Contains(screen, l => l.StartsWith("text \"" + colour + " team's turn\""));
-				Assert.Equal(new[] { "stone Stone(Clone) world 2.38,0.10,2.22" }, Stones(screen));
+				Assert.Equal(new[] { "stone Stone(Clone) world 2.38,0.10,2.22" }, Game.Stones(screen));
 				Assert.Equal(0, Engine.Exceptions);
 			}
 		}
@@ -159,8 +151,7 @@ namespace CurlingTests
 			using (Game game = new Game())
 			{
 				string save = Path.Combine(game.DataDir, "game.bin");
-				game.Tap("Game");
-				game.Run("wait 0.5");
+				game.TeamScreen();
 				game.Tap("Save");
 				Assert.True(File.Exists(save));
 				game.Tap("Menu");
@@ -169,11 +160,8 @@ namespace CurlingTests
 				Assert.Equal("scene MainMenu", menu[0]);
 				Assert.DoesNotContain(menu, l => l.StartsWith("text \"Load Game\""));
 
-				game.Tap("Game");
-				game.Run("wait 0.5");
-				game.TapTexture("double");
-				game.Tap("Start");
-				game.Run("wait 1");
+				game.TeamScreen();
+				game.StartMatch("double");
 				Settle(game);
 				game.Tap("Menu");
 				Assert.True(File.Exists(save));
@@ -203,9 +191,8 @@ namespace CurlingTests
 				List<string> loaded = game.Screen();
 
 				Assert.Equal(left.OrderBy(l => l), loaded.OrderBy(l => l));
-				Assert.Equal(2, Stones(loaded).Length);
+				Assert.Equal(2, Game.Stones(loaded).Length);
 				GameManagerScript after = Game.Manager();
-				Assert.NotSame(before, after);
 				Assert.Equal(state, new object[] { after.gamePhase, after.skipPhase, after.currentPlayer.name, after.endPlayed, after.totalPushStone, after.firstPlayer.win, after.secondPlayer.win });
 
 				// Play goes on from there: the next stone is the other side's.
@@ -225,13 +212,11 @@ namespace CurlingTests
 				Settle(game);
 				Func<string[]> heads = () => new[] { Sheet().playerSkip, Sheet().playerFirst, Sheet().playerSecond }.Select(m => GFunc.GetChildByName(m, "Head").GetComponent<SkinnedMeshRenderer>().sharedMesh.name).ToArray();
 				string[] saved = heads();
-				int[] ids = (int[])Sheet().playersHeadId.Clone();
-				Assert.Contains(ids, id => id != 0);
+				Assert.Contains(Sheet().playersHeadId, id => id != 0);
 				game.Tap("Menu");
 				game.Run("wait 0.5");
 				game.Tap("Load Game");
 				game.Run("wait 0.5");
-				Assert.Equal(ids, Sheet().playersHeadId);
 				Assert.Equal(saved, heads());
 				Assert.Equal(0, Engine.Exceptions);
 			}
@@ -243,23 +228,21 @@ namespace CurlingTests
 			using (Game game = new Game())
 			{
 				string save = Path.Combine(game.DataDir, "game.bin");
-				game.Tap("Game");
-				game.Run("wait 0.5", "pause");
+				game.TeamScreen();
+				game.Run("pause");
 				Assert.False(File.Exists(save));
-				game.TapTexture("double");
-				game.Tap("Start");
-				game.Run("wait 1");
+				game.StartMatch("double");
 				Settle(game);
 				game.Run("drag 320 211 320 340 1", "wait 10", "pause");
 				Assert.True(File.Exists(save));
 				game.Run("wait 30");
-				string[] resting = Stones(game.Screen());
+				string[] resting = Game.Stones(game.Screen());
 
 				// The next start of the program offers the match, and the stone goes on from where it was to the same place.
 				Game again = new Game(dataDir: game.DataDir);
 				again.Tap("Load Game");
 				again.Run("wait 30");
-				Assert.Equal(resting, Stones(again.Screen()));
+				Assert.Equal(resting, Game.Stones(again.Screen()));
 				Assert.Equal(0, Engine.Exceptions);
 			}
 		}

@@ -19,7 +19,7 @@ namespace CurlingTests
 		readonly StringWriter output = new StringWriter();
 		public Session Session;
 
-		public Game(string language = "English", string platform = "Android", string dataDir = null, bool fresh = true)
+		public Game(string language = "English", string platform = "Android", string dataDir = null)
 		{
 			DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "curling-test-" + Guid.NewGuid().ToString("N"));
 			ResetStatics();
@@ -84,6 +84,27 @@ namespace CurlingTests
 		{
 			Rect r = TextureAt(name);
 			return Run(FormattableString.Invariant($"tap {r.x + r.width / 2} {r.y + r.height / 2}"));
+		}
+
+		// Game on the main menu: the team screen.
+		public void TeamScreen()
+		{
+			Tap("Game");
+			Run("wait 1");
+		}
+
+		// Start on the team screen, after the tab of the mode if one is named ("double", "tournament").
+		public void StartMatch(string tab = null)
+		{
+			if (tab != null) TapTexture(tab);
+			Tap("Start");
+			Run("wait 1");
+		}
+
+		// The stones that a screen lists, up to their world position: "stone NAME world X,Y,Z".
+		public static string[] Stones(List<string> screen)
+		{
+			return screen.Where(l => l.StartsWith("stone ")).Select(l => string.Join(" ", l.Split(' ').Take(4))).ToArray();
 		}
 
 		public static GameManagerScript Manager() { return GameObject.Find("GameManager").GetComponent<GameManagerScript>(); }

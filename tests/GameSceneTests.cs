@@ -12,8 +12,7 @@ namespace CurlingTests
 		{
 			Game game = new Game();
 			Global.difficultyLevel = DifficultyLevel.Normal;
-			game.Tap("Game");
-			game.Run("wait 1");
+			game.TeamScreen();
 			return game;
 		}
 
@@ -21,13 +20,10 @@ namespace CurlingTests
 		static Game DoubleMatch()
 		{
 			Game game = TeamScreen();
-			game.Run("tap 320 348", "wait 0.5");
-			game.Tap("Start");
-			game.Run("wait 1", "tap 320 500", "wait 1");
+			game.StartMatch("double");
+			game.Run("tap 320 500", "wait 1");
 			return game;
 		}
-
-		static List<string> Stones(Game game) { return game.Screen().Where(l => l.StartsWith("stone Stone")).ToList(); }
 
 		static float Z(string stoneLine) { return float.Parse(stoneLine.Split(' ')[3].Split(',')[2], System.Globalization.CultureInfo.InvariantCulture); }
 
@@ -54,9 +50,8 @@ namespace CurlingTests
 				Assert.False(Global.playTournament);
 				Assert.Equal(GameMode.Single, Global.gameMode);
 
-				game.Tap("Start");
-				game.Run("wait 1");
-				Assert.Single(Stones(game));
+				game.StartMatch();
+				Assert.Single(Game.Stones(game.Screen()));
 				Assert.Contains(game.Screen(), l => l.Contains("team's turn"));
 			}
 		}
@@ -75,7 +70,7 @@ namespace CurlingTests
 				Assert.Equal(SkipPhase.Stoping, gm.skipPhase);
 				Assert.True(gm.SManager.playerSkip.transform.position.z > 7.6f);
 				game.Run("wait 29");
-				string stone = Stones(game).First();
+				string stone = Game.Stones(game.Screen()).First();
 				Assert.InRange(Z(stone), 33.225f, 41.45f);
 				Assert.True(float.Parse(stone.Split(' ')[3].Split(',')[0], System.Globalization.CultureInfo.InvariantCulture) > 2.5f);
 				Assert.Contains(game.Screen(), l => l.Contains("Distance to the center:") && l.Contains("team's turn"));
@@ -106,17 +101,17 @@ namespace CurlingTests
 			{
 				// A guard short of the house; the other side knocks it out: it is put back, the thrower's stone goes.
 				game.Run("drag 320 211 320 331 1", "wait 35", "tap 320 500", "wait 1");
-				string guard = Stones(game).First(l => !l.Contains("2.22 ")).Split(' ')[3];
+				string guard = Game.Stones(game.Screen()).First(l => !l.EndsWith(",2.22")).Split(' ')[3];
 				string text = game.Run("drag 320 211 320 370 1", "wait 35");
 				Assert.Contains("sound: collision", text);
 				Assert.Contains(game.Screen(), l => l.StartsWith("text \"Free guard zone rule broken"));
-				Assert.Equal(guard, Stones(game).First(l => !l.Contains("2.22 ")).Split(' ')[3]);
+				Assert.Equal(guard, Game.Stones(game.Screen()).First(l => !l.EndsWith(",2.22")).Split(' ')[3]);
 				game.Run("tap 320 500", "wait 1");
 
 				// A stone short of the hog line leaves play.
 				game.Run("drag 320 211 320 300 1", "wait 30");
 				Assert.Contains(game.Screen(), l => l.StartsWith("text \"The stone is out of play"));
-				Assert.Equal(2, Stones(game).Count);
+				Assert.Equal(2, Game.Stones(game.Screen()).Length);
 			}
 		}
 
@@ -161,7 +156,7 @@ namespace CurlingTests
 				Assert.Contains(game.Screen(), l => l.StartsWith("texture secondCameraFrame 96,0 448x826"));
 				Assert.Contains(game.Screen(), l => l.StartsWith("text \"Distance to / the center:"));
 				game.Run("tap 320 500", "wait 0.5");
-				string view = Stones(game).First(l => l.Contains(" view ")).Split(new[] { " view " }, System.StringSplitOptions.None)[1];
+				string view = game.Screen().First(l => l.StartsWith("stone ") && l.Contains(" view ")).Split(new[] { " view " }, System.StringSplitOptions.None)[1];
 				game.Run("tap " + view.Replace(',', ' '), "wait 0.5");
 				Assert.Contains(game.Screen(), l => l.StartsWith("text \"Distance to / the center:"));
 				game.Run("tap 320 700", "wait 0.5");
@@ -191,8 +186,7 @@ namespace CurlingTests
 				using (Game game = TeamScreen())
 				{
 					game.Run("drag 120 230 " + (200 + 80 * run) + " 230 0.5", "wait 1");
-					game.Tap("Start");
-					game.Run("wait 1");
+					game.StartMatch();
 					SceneManagerScript sm = Game.Manager().SManager;
 					Assert.Equal(sm.firstPlayerHead0Id, sm.playersHeadId[0]);
 					Assert.Equal(sm.secondPlayerHead0Id, sm.playersHeadId[4]);

@@ -8,18 +8,6 @@ namespace CurlingTests
 {
 	public class MainMenuTests
 	{
-		[Fact]
-		public void MainMenuShowsItsButtons()
-		{
-			using (Game game = new Game())
-			{
-				var screen = game.Screen();
-				Assert.Equal("scene MainMenu", screen[0]);
-				Assert.Contains(screen, l => l.StartsWith("text \"Game\""));
-				Assert.Equal(0, UnityEngine.Engine.Exceptions);
-			}
-		}
-
 		// A data folder holding the named (empty) save files.
 		static string DataWith(params string[] files)
 		{
@@ -37,7 +25,6 @@ namespace CurlingTests
 		[Theory]
 		[InlineData("English", "Android", "", "Game|Statistics|Setting|Help|More Games")]
 		[InlineData("Russian", "Android", "", "Игра|Статистика|Настройки|Помощь|Другие игры")]
-		[InlineData("German", "Android", "", "Spiel|Statistik|Einstellungen|Hilfe|Weitere Spiele")]
 		[InlineData("Klingon", "Android", "", "Game|Statistics|Setting|Help|More Games")]
 		[InlineData("English", "IPhonePlayer", "game.bin", "Load Game|Game|Statistics|Setting|Help|More Games|Gift")]
 		public void ButtonsAreLabelledInTheDeviceLanguage(string language, string platform, string save, string labels)

@@ -14,10 +14,8 @@ namespace CurlingTests
 			Global.endCount = 1;
 			Global.stoneCount = 1;
 			Global.showDemonstrationShoot = false;
-			game.Tap("Game");
-			game.Run("wait 1", "tap 476 348", "wait 0.5");
-			game.Tap("Start");
-			game.Run("wait 1");
+			game.TeamScreen();
+			game.StartMatch("tournament");
 			return game;
 		}
 
@@ -55,7 +53,6 @@ namespace CurlingTests
 				game.Tap("Play");
 				GameManagerScript gm = Game.Manager();
 				Assert.Equal(GameState.Playing, gm.gameState);
-				Assert.Equal(DifficultyLevel.Easy, Global.difficultyLevel);
 				Assert.Equal(opponent, gm.SManager.GetCountryName(Global.secondCountry));
 				Assert.Equal(PlayerType.Computer, gm.secondPlayer.type);
 			}

@@ -36,7 +36,7 @@ public class GFunc : MonoBehaviour {
 				string candidate = line.Length == 0 ? word : line + " " + word;
 				if (line.Length == 0 || fm.CalcTextSize(font, candidate).x <= width) {
 					line = candidate;
-				} else {
+				}else{
 					result.Append(line).Append('\n');
 					rows++;
 					line = word;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using System.Collections.Generic;
+using System.Collections;
 
 /// <summary>
 /// In-game interface on the "GameInterface" object. Messages and the score table wait in one queue
@@ -20,25 +20,11 @@ public class GameInterfaceScript : MonoBehaviour
 	[HideInInspector]
 	public bool canShowInfo;
 	
-	private List<InterfaceAction> actions = new List<InterfaceAction>();
+	private ArrayList actions = new ArrayList();
 	
 	// The head of the queue has been handed to its panel, and that panel has fully appeared.
 	private bool headStarted;
 	private bool headAppeared;
-	
-	/// <summary>
-	/// Panels not set in the scene are taken from the children, before GameManagerScript.Start uses them.
-	/// </summary>
-	public virtual void Awake()
-	{
-		if (!playerPanel) playerPanel = GetComponentInChildren(typeof(InterfacePlayerInfo)) as InterfacePlayerInfo;
-		if (!statisticPanel) statisticPanel = GetComponentInChildren(typeof(InterfaceStatisticMenu)) as InterfaceStatisticMenu;
-		if (!helpPanel) helpPanel = GetComponentInChildren(typeof(HelpPanelScript)) as HelpPanelScript;
-		if (!timePanel) timePanel = GetComponentInChildren(typeof(InterfaceTimePanel)) as InterfaceTimePanel;
-		if (!tournamentLayer) tournamentLayer = GetComponentInChildren(typeof(TournamentLayerScript)) as TournamentLayerScript;
-		if (!messageBox) messageBox = GetComponentInChildren(typeof(MessageBoxScript)) as MessageBoxScript;
-		if (!stoneInfo) stoneInfo = GetComponentInChildren(typeof(StoneInfoMessageScript)) as StoneInfoMessageScript;
-	}
 	
 	public virtual void ShowMessage(string text)
 	{
@@ -97,7 +83,7 @@ public class GameInterfaceScript : MonoBehaviour
 	{
 		if (actions.Count == 0) return;
 		
-		InterfaceAction head = actions[0];
+		InterfaceAction head = (InterfaceAction)actions[0];
 		GUIObject panel = PanelFor(head);
 		
 		if (headStarted)

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Steps of the help tutorial, listed in sequence from Init to End.
+/// Steps of the help tutorial, listed in sequence from Init to End2.
 /// </summary>
 [System.Serializable]
 public enum HelpPhase 

@@ -132,7 +132,8 @@ public partial class HelpSceneScript : GUIObject{
 				
 				pressed2 = false;
 				pressedInButton = false;
-				pressedOnLeft = pressedOnRight = false;
+				pressedOnLeft = false;
+				pressedOnRight = false;
 				buttonBack.guiTexture.texture = buttonNotActiveTex;
 				
 			}	

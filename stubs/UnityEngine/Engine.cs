@@ -249,7 +249,7 @@ namespace UnityEngine
 			behaviours.RemoveAll(b => b.destroyed);
 		}
 
-		public static int LevelIndex(string name) { return sceneNames.IndexOf(name); }
+		internal static int LevelIndex(string name) { return sceneNames.IndexOf(name); }
 		internal static void RequestLevel(string name) { pendingLevel = name; }
 		internal static void RequestLevel(int index) { pendingLevel = sceneNames[index]; }
 

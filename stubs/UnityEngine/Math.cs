@@ -213,7 +213,7 @@ namespace UnityEngine
 			m.m13 = a.m10 * b.m03 + a.m11 * b.m13 + a.m13;
 			return m;
 		}
-		public Vector3 MultiplyPoint(Vector3 p) { return new Vector3(m00 * p.x + m01 * p.y + m03, m10 * p.x + m11 * p.y + m13, p.z); }
+		internal Vector3 MultiplyPoint(Vector3 p) { return new Vector3(m00 * p.x + m01 * p.y + m03, m10 * p.x + m11 * p.y + m13, p.z); }
 	}
 
 	public struct Ray
