@@ -89,7 +89,7 @@ namespace CurlingTests
 					for (int i = 0; i < 6 * swept; i++) game.Run("drag 240 560 400 560 0.3", "drag 400 560 240 560 0.3");
 					if (swept == 1) Assert.True(Game.Manager().sweepCount > 10);
 					game.Run("wait 30");
-					ends[swept] = Z(game.Screen().First(l => l.StartsWith("stone Stone") && !l.Contains("2.22 ")));
+					ends[swept] = Z(Game.Stones(game.Screen()).First(l => !l.EndsWith(",2.22")));
 				}
 			Assert.True(ends[1] > ends[0] + 1, "swept " + ends[1] + ", unswept " + ends[0]);
 		}
