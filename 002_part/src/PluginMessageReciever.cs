@@ -88,6 +88,7 @@ public class PluginMessageReciever : MonoBehaviour {
 			methodParams[0] = new jvalue();
 			methodParams[0].l = AndroidJNI.NewStringUTF(eventName);
 			AndroidJNI.CallStaticVoidMethod(mainActivityClassID,callFlurryEventMethodID,methodParams);
+			AndroidJNI.DeleteLocalRef(methodParams[0].l);
 		}
 	}
 	
@@ -104,6 +105,7 @@ public class PluginMessageReciever : MonoBehaviour {
 			// code from InternalPlugin.GetLanguage.
 			methodParams[0].l = AndroidJNI.NewStringUTF(Application.systemLanguage.ToString());
 			AndroidJNI.CallStaticVoidMethod(mainActivityClassID,showRateMethodID,methodParams);
+			AndroidJNI.DeleteLocalRef(methodParams[0].l);
 		}
 	}
 	
@@ -120,6 +122,7 @@ public class PluginMessageReciever : MonoBehaviour {
 			// is needed.
 			methodParams[0].l = AndroidJNI.NewStringUTF(string.Empty);
 			AndroidJNI.CallStaticVoidMethod(mainActivityClassID,increaseRateSequenceMethodID,methodParams);
+			AndroidJNI.DeleteLocalRef(methodParams[0].l);
 		}
 	}
 	
@@ -134,6 +137,7 @@ public class PluginMessageReciever : MonoBehaviour {
 			methodParams[0] = new jvalue();
 			methodParams[0].l = AndroidJNI.NewStringUTF(Application.systemLanguage.ToString());
 			AndroidJNI.CallStaticVoidMethod(mainActivityClassID,exitQueryMethodID,methodParams);
+			AndroidJNI.DeleteLocalRef(methodParams[0].l);
 		}
 	}
 	
@@ -148,6 +152,7 @@ public class PluginMessageReciever : MonoBehaviour {
 			methodParams[0] = new jvalue();
 			methodParams[0].l = AndroidJNI.NewStringUTF(Application.systemLanguage.ToString());
 			AndroidJNI.CallStaticVoidMethod(mainActivityClassID,resetQueryMethodID,methodParams);
+			AndroidJNI.DeleteLocalRef(methodParams[0].l);
 		}
 	}
 	
@@ -162,6 +167,7 @@ public class PluginMessageReciever : MonoBehaviour {
 			methodParams[0] = new jvalue();
 			methodParams[0].l = AndroidJNI.NewStringUTF(moreGamesUrl);
 			AndroidJNI.CallStaticVoidMethod(mainActivityClassID,openMoreGamesMethodID,methodParams);
+			AndroidJNI.DeleteLocalRef(methodParams[0].l);
 		}
 	}
 	
@@ -175,15 +181,16 @@ public class PluginMessageReciever : MonoBehaviour {
 			return;
 		if (AndroidJNI.AttachCurrentThread() == 0){
 			IntPtr mainActivityClass = AndroidJNI.FindClass("com.dortador.webplugin.MainActivity");
-			if (mainActivityClass.ToInt32() == 0) 
+			if (mainActivityClass == IntPtr.Zero)
 				return;
 			IntPtr methodID = AndroidJNI.GetStaticMethodID(mainActivityClass,"inicializeBurstly","(Ljava/lang/String;)V");
-			if (methodID.ToInt32() == 0)
+			if (methodID == IntPtr.Zero)
 				return;
 			jvalue[] methodParams = new jvalue[1];
 			methodParams[0] = new jvalue();
 			methodParams[0].l = AndroidJNI.NewStringUTF(string.Empty);
 			AndroidJNI.CallStaticVoidMethod(mainActivityClass,methodID,methodParams);
+			AndroidJNI.DeleteLocalRef(methodParams[0].l);
 		}
 	}
 	
@@ -203,6 +210,8 @@ public class PluginMessageReciever : MonoBehaviour {
 			methodParams[1] = new jvalue();
 			methodParams[1].l = AndroidJNI.NewStringUTF(bannerZoneIndex.ToString());
 			AndroidJNI.CallStaticVoidMethod(mainActivityClassID,showBannerMethodID,methodParams);
+			AndroidJNI.DeleteLocalRef(methodParams[0].l);
+			AndroidJNI.DeleteLocalRef(methodParams[1].l);
 		}
 	}
 	
@@ -217,6 +226,7 @@ public class PluginMessageReciever : MonoBehaviour {
 			methodParams[0] = new jvalue();
 			methodParams[0].l = AndroidJNI.NewStringUTF(string.Empty);
 			AndroidJNI.CallStaticVoidMethod(mainActivityClassID,hideBannerMethodID,methodParams);
+			AndroidJNI.DeleteLocalRef(methodParams[0].l);
 		}
 	}
 	
@@ -240,6 +250,7 @@ public class PluginMessageReciever : MonoBehaviour {
 			methodParams[0] = new jvalue();
 			methodParams[0].l = AndroidJNI.NewStringUTF(interstitionalZoneIndex.ToString());
 			AndroidJNI.CallStaticVoidMethod(mainActivityClassID,showInterstitialMethodID,methodParams);
+			AndroidJNI.DeleteLocalRef(methodParams[0].l);
 		}
 		
 	}

@@ -23,6 +23,8 @@ namespace UnityEngine
 		public static IntPtr FindClass(string name) { return Id(name); }
 		public static IntPtr GetStaticMethodID(IntPtr clazz, string name, string sig) { return Id(name); }
 		public static IntPtr NewStringUTF(string text) { return Id(text); }
+		// The reference is freed: its string is no longer held.
+		public static void DeleteLocalRef(IntPtr obj) { int i = obj.ToInt32(); if (i > 0 && i < names.Count) names[i] = null; }
 
 		public static void CallStaticVoidMethod(IntPtr clazz, IntPtr method, jvalue[] args)
 		{
