@@ -75,7 +75,7 @@ namespace CurlingHost
 			button.noneActiveTex = Tex(name + "Tex");
 			button.activeTex = Tex(name + "ActiveTex");
 			button.textSize = FontSize.Big;
-			button.buttonText = Text(name + "Text", true);
+			button.buttonText = Text(name + "Text");
 			return button;
 		}
 

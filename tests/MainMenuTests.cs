@@ -54,6 +54,7 @@ namespace CurlingTests
 			{
 				game.Run("drag 292 349 600 900");
 				Assert.Equal("MainMenu", Engine.LoadedScene);
+				Assert.Contains("open: http://store.example/baners/moregames/iosportrait.html", game.Tap("More Games"));
 				Assert.Contains("open: https://buy.itunes.apple.com/", game.Tap("Gift"));
 				game.Tap("Load Game");
 				Assert.Equal("GameScene", Engine.LoadedScene);

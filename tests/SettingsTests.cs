@@ -68,6 +68,19 @@ namespace CurlingTests
 				OpenSetting(again);
 				Assert.Equal(new[] { "buttonEndFiveActiveTex", "buttonGreenActiveTex", "buttonLevelHardActiveTex", "buttonStonesSixActiveTex" }, Active(again));
 				Assert.Equal(0, Engine.Exceptions);
+
+				// A file written before the demonstration flags and the rate count were saved loads too.
+				using (BinaryWriter w = new BinaryWriter(File.Create(Path.Combine(game.DataDir, "setting.bin"))))
+				{
+					foreach (int v in new[] { 4, 8, (int)StoneColor.Blue, (int)StoneColor.Red, (int)DifficultyLevel.Normal }) w.Write(v);
+					w.Write(0.5f);
+					w.Write(0.5f);
+				}
+				Game old = new Game(dataDir: game.DataDir);
+				old.Run("wait 0.1");
+				Assert.Equal(StoneColor.Blue, Global.firstColor);
+				Assert.Equal(3, Global.needShowRateDialogCount);
+				Assert.Equal(0, Engine.Exceptions);
 			}
 		}
 

@@ -64,6 +64,8 @@ namespace CurlingTests
 			using (Game game = Bracket())
 			{
 				PlayMatch(game, true);
+				// The next level's flags are revealed at the game's pace: 4 s on, a pair still blinks.
+				Assert.Contains(game.Screen(), l => l.StartsWith("texture flag") && l.Contains(" alpha "));
 				Assert.Equal(2, Game.Manager().tournamentManager.currentPairLevel);
 				Assert.StartsWith("text \"USA vs ", Title(game));
 				Assert.Contains(game.Screen(), l => l.StartsWith("text \"Play\""));

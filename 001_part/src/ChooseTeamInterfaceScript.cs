@@ -528,14 +528,14 @@ public class ChooseTeamInterfaceScript : GUIObject {
 			secondPanelRect.x + secondPanelRect.width * 0.5f - size.x * 0.5f,
 			Screen.height - secondPanelRect.y - size.y * 0.7f);
 		
-		firstTeamLabel.guiText.material.color = Color.white;
-		secondTeamLabel.guiText.material.color = Color.white;
+		firstTeamLabel.guiText.color = Color.white;
+		secondTeamLabel.guiText.color = Color.white;
 		
 		firstTeamCountryText.guiText.font = bigTextFont;
 		secondTeamCountryText.guiText.font = bigTextFont;
 		
-		firstTeamCountryText.guiText.material.color = fontColor;
-		secondTeamCountryText.guiText.material.color = fontColor;
+		firstTeamCountryText.guiText.color = fontColor;
+		secondTeamCountryText.guiText.color = fontColor;
 		
 		
 		firstTeamCountryText.transform.position = TextCamera.getWorldVector3(

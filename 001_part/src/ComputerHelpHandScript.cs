@@ -111,6 +111,7 @@ public class ComputerHelpHandScript : MonoBehaviour {
             mTime= moveTime;
             pTime= pauseTime;
             cTime= 0;
+            startAngle= currentAngle;
             startPos= (Vector2)( gameObject.transform.position );
             finishPos= (Vector2)( toPos );
             finishAngle= toAngle;

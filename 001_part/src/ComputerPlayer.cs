@@ -535,9 +535,11 @@ public class ComputerPlayer
 		if (stone1 != null && stone2 != null)
 		{
 			result = CheckForTakeOut(shootStone, stone1, stone2);
-			// Runs after CheckForTakeOut, so any forceFactor it left unused applies here. When
-			// CheckForTakeOut found no way, it has already reset the factor.
-			SetShootForce(maxForce, 1.2f);
+			// Runs after CheckForTakeOut, so any forceFactor it left unused applies here; a factor
+			// that its shot already used is not overwritten. When CheckForTakeOut found no way, it
+			// has already reset the factor.
+			if (forceFactor != 0)
+				SetShootForce(maxForce, 1.2f);
 		}
 
 		return result;
@@ -1003,7 +1005,7 @@ public class ComputerPlayer
 		Vector2 v2 = Vector2.zero;
 		for (int i = 0; i < tmpCount; i++)
 		{
-			v2 = GetCollisionPointForStone(shootStone, tmpStones[i], GetVec2(sms.houseCenter));
+			v2 = GetCollisionPointForStone(shootStone, tmpStones[i], GetVec2(sms.houseCenter) - GetVec2(tmpStones[i]));
 			if (v2 != Vector2.zero)
 			{
 				bool a = IsWayOpen(shootStone, tmpStones[i]);

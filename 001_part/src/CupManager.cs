@@ -264,7 +264,7 @@ public class TournamentManager
 		saveFile = Global.GetDocumentsPath() + Global.tournamentFile;
 		if(!System.IO.File.Exists(saveFile))
 			return;
-		FileStream fileStream = new FileStream(saveFile, FileMode.Open);						
+		using FileStream fileStream = new FileStream(saveFile, FileMode.Open);
 		if(fileStream != null &&  fileStream.Length > 0)
 		{
 			BinaryReader reader = new BinaryReader(fileStream);

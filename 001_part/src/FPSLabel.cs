@@ -94,7 +94,7 @@ public class FPSLabel : MonoBehaviour {     // FPSLabel
 			GUI.Label(new Rect((float)(0), (float)(Screen.height-370), (float)(300), (float)(30)), "secondPusherPushFirst : " + gms.secondPusherPushFirst);
 			
 			GUI.Label(new Rect((float)(0), (float)(Screen.height-350), (float)(300), (float)(30)), "lastSelectAngle : " + gms.lastSelectAngle.ToString("f2"));
-			GUI.Label(new Rect((float)(0), (float)(Screen.height-340), (float)(300), (float)(30)), "biasAngularFactor : " + gms.lastSelectAngle.ToString("f2"));
+			GUI.Label(new Rect((float)(0), (float)(Screen.height-340), (float)(300), (float)(30)), "biasAngularFactor : " + gms.biasAngularFactor.ToString("f2"));
 			GUI.Label(new Rect((float)(0), (float)(Screen.height-330), (float)(300), (float)(30)), "sweepCount : " + gms.sweepCount);
 			GUI.Label(new Rect((float)(0), (float)(Screen.height-320), (float)(300), (float)(30)), "totalPushStone : " + gms.totalPushStone);
 			GUI.Label(new Rect((float)(0), (float)(Screen.height-310), (float)(300), (float)(30)), "endPlayed : " + gms.endPlayed);

@@ -43,9 +43,9 @@ public class GUIButtonScript : GUIObject
     {
         guiTexture.pixelInset = guiRect;
 
-        // This reads buttonText before the null check below, so buttonText must be set; the
-        // measured size is not used.
-        Vector2 textSize = FontManager.GetInstance().CalcTextSizeWithoutLineSpacing(textFont, buttonText.guiText.text);
+        // The caption is measured from its text, as Start gives it to the text mesh; the measured
+        // size is not used.
+        Vector2 textSize = FontManager.GetInstance().CalcTextSizeWithoutLineSpacing(textFont, Localization.GetInstance().GetText(buttonCaption));
 
         if(buttonText)
         {

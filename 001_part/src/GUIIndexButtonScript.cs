@@ -19,8 +19,7 @@ public class GUIIndexButtonScript : MonoBehaviour
     }
 
 	/// <summary>
-	/// With no guiTex yet, this call only caches the GUITexture and leaves the texture unchanged; a
-	/// second call is needed to apply it.
+	/// With no guiTex yet, the first call caches the GUITexture and then applies the texture.
 	/// </summary>
 	public virtual void SetButtonTexture(bool activeTex)
 	{
@@ -33,7 +32,10 @@ public class GUIIndexButtonScript : MonoBehaviour
 		else
 		{
 			if(guiTexture)
+			{
 				guiTex = gameObject.guiTexture;
+				SetButtonTexture(activeTex);
+			}
 		}
 	}
 }

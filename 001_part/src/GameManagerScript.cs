@@ -411,7 +411,7 @@ public class GameManagerScript: MonoBehaviour
 	public virtual void LoadGame()
 	{
 		// FileMode.Open throws if no save exists; callers must only load when the file is present.
-		FileStream file = new FileStream(Global.GetDocumentsPath() + Global.gameFile, FileMode.Open);
+		using FileStream file = new FileStream(Global.GetDocumentsPath() + Global.gameFile, FileMode.Open);
 		
 		BinaryReader stream = new BinaryReader(file);
 		

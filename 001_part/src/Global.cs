@@ -163,14 +163,14 @@ public class Global : MonoBehaviour{
     }
 
     /// <summary>
-    /// Only the three booleans tolerate a short file; the final ReadInt32 still throws if
-    /// needShowRateDialogCount is missing.
+    /// A file that ends before the three booleans or needShowRateDialogCount still loads: missing
+    /// booleans read false and a missing count keeps its value.
     /// </summary>
     static public void LoadGameSetting()
     {
         if (System.IO.File.Exists(GetDocumentsPath() + settingFile))
         {
-            FileStream fileStream = new FileStream(GetDocumentsPath() + settingFile, FileMode.Open);
+            using FileStream fileStream = new FileStream(GetDocumentsPath() + settingFile, FileMode.Open);
             BinaryReader reader = new BinaryReader(fileStream);
 
             stoneCount = reader.ReadInt32();
@@ -184,7 +184,8 @@ public class Global : MonoBehaviour{
             showDemonstrationShoot = GlobalReadBoolean(reader, fileStream);
             showFirstDemonstrationShoot = GlobalReadBoolean(reader, fileStream);
             isGameRated = GlobalReadBoolean(reader, fileStream);
-            needShowRateDialogCount = reader.ReadInt32();
+            if (fileStream.Position < fileStream.Length)
+                needShowRateDialogCount = reader.ReadInt32();
         
             reader.Close();
             fileStream.Close();

@@ -216,12 +216,13 @@ public class ConfirmBoxScript : GUIObject
 		boxMessage.renderer.material.color = Color.white;
 
         SetGUIVisible(false);
-        // The callback is cleared after it runs, so it fires once per show; a callback that opens
-        // a new box gets its new callback wiped by this line.
+        // The callback is cleared before it runs, so it fires once per show and a callback that
+        // opens a new box keeps that box's callback.
         if(callBack != null)
         {
-            callBack();
+            Action done = callBack;
             callBack = null;
+            done();
         }
 
 	}	

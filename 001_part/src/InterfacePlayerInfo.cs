@@ -303,6 +303,7 @@ public class InterfacePlayerInfo : GUIObject
 		
 		textFont = FontManager.GetInstance().GetFont(FontSize.Small);
 		
+		firstPlayerText.guiText.font = textFont;
 		secondPlayerText.guiText.font = textFont;
 		endText.guiText.font = textFont;
 		
@@ -418,8 +419,8 @@ public class InterfacePlayerInfo : GUIObject
 	public virtual void ShowStones(int count, bool forFirst)
 	{
 		
-		// While the strip is hidden the call is ignored and the stored count is not updated.
-		if (count < 0 || count > playerStoneCount || !isVisible) return;
+		// While the strip is hidden only the stored count is updated; SetGUIVisible(true) shows it.
+		if (count < 0 || count > playerStoneCount) return;
 		
 		int startIndex = 0;
 		int endIndex = playerStoneCount;
@@ -445,7 +446,7 @@ public class InterfacePlayerInfo : GUIObject
 		for (int i = startIndex; i < endIndex; i++)
 		{
 			
-			if (i < normCount)
+			if (i < normCount && isVisible)
 			{
 				
 				stones[i].guiTexture.enabled = true;

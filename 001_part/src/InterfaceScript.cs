@@ -415,7 +415,10 @@ public class InterfaceScript : GUIObject{
 				Application.LoadLevel(ScenesList.HelpScene);
 				break;
 			case 6:
-					PluginMessageReciever.openMoreGamesWindow("http://store.example/baners/moregames/androidportrait.html");
+					if(Application.platform == RuntimePlatform.IPhonePlayer)
+						Application.OpenURL(urlString);
+					else
+						PluginMessageReciever.openMoreGamesWindow("http://store.example/baners/moregames/androidportrait.html");
 					break;
 			case 7:
 				

@@ -468,10 +468,9 @@ public class InterfaceStatisticMenu : GUIObject
 		secondRect.width = statisticSecondCellWidth;
 		cells[cellCount - 1].guiTexture.pixelInset = secondRect;
 		
-		// Setting the colour on the shared material may affect other texts that use the same font
-		// material.
-		cellTexts[targetCount - 1].guiText.material.color = Color.yellow;
-		cellTexts[cellCount - 1].guiText.material.color = Color.yellow;
+		// The colour is set on the text itself, not on the font material that all cells share.
+		cellTexts[targetCount - 1].guiText.color = Color.yellow;
+		cellTexts[cellCount - 1].guiText.color = Color.yellow;
 		
 		// Only the number of ends being played is shown; the cells after them stay hidden.
 		ShowCell(Global.endCount, true);

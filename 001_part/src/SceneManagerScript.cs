@@ -737,7 +737,7 @@ public class SceneManagerScript : MonoBehaviour
 		
 		thisRenderer.bones = localBones;
 		thisRenderer.sharedMesh = smr.sharedMesh;		
-		thisRenderer.materials = smr.materials;
+		thisRenderer.sharedMaterials = smr.sharedMaterials;
 		return newObj;		
 	}
 	

@@ -352,8 +352,8 @@ public class TournamentLayerScript : GUIObject
 				}
 				
 				// The timer stops advancing after about 20 seconds, which is past every reveal
-				// window.
-				if(appearenceFlagsTimer <= 20 && isNeedAppearFlags) appearenceFlagsTimer += Time.deltaTime;
+				// window. It advances once a frame, on the repaint, though OnGUI runs for every event.
+				if(Event.current.type == EventType.Repaint && appearenceFlagsTimer <= 20 && isNeedAppearFlags) appearenceFlagsTimer += Time.deltaTime;
 				
 				// After a loss, once every flag is shown the level is finished automatically; the
 				// timer is set to 3 so the next pass begins partway through the reveal schedule.

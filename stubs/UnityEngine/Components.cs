@@ -51,7 +51,7 @@ namespace UnityEngine
 			set { shared = new Material[] { value }; }
 		}
 		internal Material sharedMaterial { get { return shared.Length > 0 ? shared[0] : null; } set { shared = new Material[] { value }; } }
-		public Material[] materials { get { return (Material[])shared.Clone(); } set { shared = (Material[])value.Clone(); } }
+		public Material[] sharedMaterials { get { return (Material[])shared.Clone(); } set { shared = (Material[])value.Clone(); } }
 		internal override void AfterClone() { shared = (Material[])shared.Clone(); own = null; }
 	}
 
@@ -94,8 +94,7 @@ namespace UnityEngine
 		public string text = "";
 		public Font font;
 		public Vector2 pixelOffset;
-		public Material material = new Material("GUIText Material");
-		internal override void AfterClone() { material = (Material)material.CloneAsset(); }
+		public Color color = Color.white;
 	}
 
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }

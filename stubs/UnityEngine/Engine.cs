@@ -331,6 +331,10 @@ namespace UnityEngine
 			// What was destroyed this frame is gone before anything is drawn.
 			FlushDestroys();
 			GUI.BeginFrame();
+			Event.current.type = EventType.Layout;
+			Call("OnGUI");
+			GUI.BeginFrame();
+			Event.current.type = EventType.Repaint;
 			Call("OnGUI");
 			Input.EndFrame();
 			FlushDestroys();

@@ -33,6 +33,15 @@ namespace UnityEngine
 		}
 	}
 
+	public enum EventType { Repaint, Layout }
+
+	// The event that OnGUI is called for: the player calls it once to lay out, then once to draw.
+	public class Event
+	{
+		public static Event current = new Event();
+		public EventType type = EventType.Repaint;
+	}
+
 	public static class GUIUtility
 	{
 		public static void RotateAroundPivot(float angle, Vector2 pivot) { GUI.matrix = Matrix4x4.Rotation(angle, pivot) * GUI.matrix; }
